@@ -166,7 +166,7 @@ namespace CB_Email_3._3
 
         private void Export(IDocument document)
         {
-            var documentFilename = TempDirectory.NewShortFileName("." + m_FileTypeConverter.DefaultExtension);
+            var documentFilename = TempDirectory.NewShortFileName("." + m_FileTypeConverter.DefaultExtension.TrimStart('.'));
 
             string displayName;
             string from;
@@ -401,12 +401,12 @@ namespace CB_Email_3._3
                             m_ExportStart, document.Number, document.PageCount, m_ExportStart, valueList, inputFileName);
                         if (!string.IsNullOrEmpty(diskFile2))
                         {
-                            // A missing file is skipped only when the error rule is Ignore.
+                            // A missing file is skipped only when the error rule is Continue.
                             // Otherwise it fails the document through the catch below as "Invalid
                             // disk file name".
                             if (!File.Exists(diskFile2))
                             {
-                                if (m_Settings.Error != ErrorRuleEnum.Ignore)
+                                if (m_Settings.Error != ExportSettings.ErrorMode.Continue)
                                     throw new Exception();
                             }
                             else
@@ -479,9 +479,9 @@ namespace CB_Email_3._3
             }
 
             string mediaType = "application/octet-stream";
-            // The match is case-sensitive on the converter's extension. Any other extension is
-            // sent as application/octet-stream.
-            switch (m_FileTypeConverter.DefaultExtension)
+            // The match is case-sensitive on the converter's extension, with or without its dot.
+            // Any other extension is sent as application/octet-stream.
+            switch (m_FileTypeConverter.DefaultExtension.TrimStart('.'))
             {
                 case "PDF":
                     mediaType = "application/pdf";

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using GALRANIA.Common;
 using GALRANIA.Email.Common;
 using CB_Email.Common.Extensions;
+using CB_Email.Dialog;
 using CB_Email_3._3.Office;
 using DevExpress.Utils;
 using DevExpress.Utils.Menu;

@@ -159,7 +159,15 @@ namespace CB_Email_3._3.TIF
                     // Every appended page must be saved with FrameDimensionPage; the compression
                     // parameter at index 0 is reused unchanged.
                     ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                    tiff1.Bitmap.SaveAdd(tiff2.Bitmap, ep);
+                    try
+                    {
+                        tiff1.Bitmap.SaveAdd(tiff2.Bitmap, ep);
+                    }
+                    catch (NotImplementedException)
+                    {
+                        // libgdiplus (Mono) has no SaveAdd: the page is appended uncompressed.
+                        Tiff.AppendPage(outputFileName, tiff2.Bitmap);
+                    }
                     tiff2.DisposeBitmap();
                 }
                 // The carrier bitmap is disposed only after the last SaveAdd, since it holds the

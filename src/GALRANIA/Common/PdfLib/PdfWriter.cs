@@ -15,7 +15,8 @@ namespace GALRANIA.Common.PdfLib
         {
             Pdf,
             PdfA1a,
-            PdfA1b
+            PdfA1b,
+            PdfA2b
         }
 
         private readonly bool m_Patching;
@@ -259,8 +260,8 @@ namespace GALRANIA.Common.PdfLib
                 // The first metadata part is encoded with the system default code page and the
                 // formatted second part as UTF-8, and the two are concatenated into one stream.
                 var metadata1 = Encoding.GetEncoding(0).GetBytes(Resource.Metadata1);
-                // 'B' or 'A' picks the PDF/A-1 conformance level that is reported in the XMP.
-                var metadata = string.Format(Resource.Metadata2, "", "", "", "", dateTimeOffset, Guid.NewGuid(), PdfWriter.Compliance.PdfA1b == m_Compliance ? 'B' : 'A', "DorreNia");
+                // The PDF/A part (first argument) and conformance level reported in the XMP.
+                var metadata = string.Format(Resource.Metadata2, PdfWriter.Compliance.PdfA2b == m_Compliance ? "2" : "1", "", "", "", dateTimeOffset, Guid.NewGuid(), PdfWriter.Compliance.PdfA1a == m_Compliance ? 'A' : 'B', "DorreNia");
                 var metadata2 = Encoding.UTF8.GetBytes(metadata);
                 var streamData = new byte[metadata1.Length + metadata2.Length];
                 metadata1.CopyTo(streamData, 0);
@@ -312,6 +313,8 @@ namespace GALRANIA.Common.PdfLib
             WriteLine("<<");
             WriteValue("Size", m_ObjectCount + 1);
             WriteReference("Root", m_CatalogObjectNumber);
+            // The file identifier, which PDF/A requires.
+            WriteLine(string.Format("/ID [<{0:N}> <{0:N}>]", Guid.NewGuid()));
             // m_InfoObjectNumber is never assigned here, so the Info entry is never written.
             if (0 < m_InfoObjectNumber)
             {

@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GALRANIA.Common;
+using Kofax.Eclipse.Base;
+using Xunit;
+
+namespace CB_Email.Tests
+{
+    /// <summary>
+    /// The licence check stays in force: the stand-in licence server grants nothing, and the
+    /// demonstration mode stamps every page. ExportConnectorSettings.Instance is static, so these
+    /// tests run in one collection.
+    /// </summary>
+    [Collection("Licence")]
+    public class LicenseTests : IDisposable
+    {
+        // A connector id of its own keeps the tests' licence files apart from a real one.
+        private readonly string m_StringId = "LicenseTests-" + Guid.NewGuid().ToString("N");
+
+        public void Dispose()
+        {
+            foreach (var path in ExportConnectorSettings.Paths(m_StringId))
+            {
+                var folder = Path.GetDirectoryName(path);
+                if (File.Exists(folder))
+                    File.Delete(folder);
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void StandInServerConfirmsNoRecord()
+        {
+            Assert.False(ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1).CheckActivated());
+
+            // A record file that claims the activation is not taken on its word.
+            var path = ExportConnectorSettings.Paths(m_StringId).First();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Serializer.ToFile(new ForgedRecord(), path);
+            var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            Assert.Equal("ABCD-1234", settings.ActivationCode);
+            Assert.False(settings.CheckActivated());
+            Assert.False(settings.IsActivated);
+        }
+
+        [Fact]
+        public void ActivationDialogIsRefused()
+        {
+            ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            var activated = false;
+            EventHandler onActivated = (sender, e) => activated = true;
+            ExportConnectorSettings.Activated += onActivated;
+            try
+            {
+                using (var dialog = new ActivationDialog(new Application("SN-1")) { ActivationCode = "ABCD-1234" })
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    dialog.Show();
+                    // The OK handler shows the server's answer in a message box: close it.
+                    var messageBoxes = 0;
+                    timer.Tick += (sender, e) =>
+                    {
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(form => form != dialog).ToList())
+                        {
+                            messageBoxes++;
+                            form.Close();
+                        }
+                    };
+                    timer.Start();
+                    dialog.AcceptButton.PerformClick();
+                    timer.Stop();
+
+                    Assert.Equal(1, messageBoxes);
+                    Assert.True(dialog.Visible);
+                    Assert.Equal(DialogResult.None, dialog.DialogResult);
+
+                    var answer = dialog.SendActivationCode();
+                    Assert.False(answer.Granted);
+                    Assert.Equal("The activation code is not valid.", answer.Message);
+                }
+            }
+            finally
+            {
+                ExportConnectorSettings.Activated -= onActivated;
+            }
+
+            Assert.False(activated);
+            Assert.DoesNotContain(ExportConnectorSettings.Paths(m_StringId), File.Exists);
+            var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            Assert.Equal("", settings.ActivationCode);
+            Assert.False(settings.CheckActivated());
+        }
+
+        [Fact]
+        public void RecordKeepsTheActivationCodeThroughSaveAndCreateInstance()
+        {
+            var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            settings.ActivationCode = "ABCD-1234";
+            settings.Save();
+
+            var read = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            Assert.Equal("ABCD-1234", read.ActivationCode);
+            Assert.False(read.CheckActivated());
+        }
+
+        [Fact]
+        public void RecordFallsBackWhenTheCommonFolderCannotBeWritten()
+        {
+            // A file where the connector's common folder should be: the folder cannot be made.
+            var paths = ExportConnectorSettings.Paths(m_StringId).ToList();
+            var blocked = Path.GetDirectoryName(paths[0]);
+            Directory.CreateDirectory(Path.GetDirectoryName(blocked));
+            File.WriteAllText(blocked, "");
+
+            var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
+            settings.ActivationCode = "ABCD-1234";
+            settings.Save();
+
+            Assert.True(File.Exists(paths[1]));
+            Assert.Equal("ABCD-1234", ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1).ActivationCode);
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(8)]
+        [InlineData(24)]
+        public void StampedPagesAreMarkedCopiesInTheSourceFormat(int bitsPerPixel)
+        {
+            const int width = 400, height = 300;
+            var source = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tif");
+            WriteTiff(source, width, height, bitsPerPixel);
+            try
+            {
+                var properties = new Dictionary<string, string> { { "Side", "Front" } };
+                var document = new Document(new Page(1, 1, DateTime.Now, source, properties));
+
+                var page = new StampedDocument(document).GetPage(1);
+
+                Assert.NotEqual(source, page.OutputFileName);
+                Assert.Same(properties, ((IPageEx)page).Properties);
+                using (var before = new Bitmap(source))
+                using (var after = new Bitmap(page.OutputFileName))
+                {
+                    Assert.Equal(before.Size, after.Size);
+                    Assert.Equal(200, after.HorizontalResolution);
+                    Assert.Equal(bitsPerPixel, Tag(after, 258) * Tag(after, 277));
+                    if (bitsPerPixel == 1)
+                        Assert.Equal(4, Tag(after, 259)); // CCITT Group 4
+
+                    // The mark covers a good part of the page and inverts every pixel under it.
+                    var mark = DemoStamp.Mark(width, height);
+                    Assert.True(width * height / 20 < mark.Count(covered => covered));
+                    var inMark = Array.IndexOf(mark, true);
+                    Assert.Equal(before.GetPixel(inMark % width, inMark / width).ToArgb() ^ 0xFFFFFF, after.GetPixel(inMark % width, inMark / width).ToArgb());
+                    Assert.False(mark[0]);
+                    Assert.Equal(before.GetPixel(0, 0), after.GetPixel(0, 0));
+                }
+            }
+            finally
+            {
+                File.Delete(source);
+            }
+        }
+
+        private static int Tag(Image image, int tag)
+        {
+            return BitConverter.ToUInt16(image.GetPropertyItem(tag).Value, 0);
+        }
+
+        /// <summary>
+        /// An uncompressed TIFF at 200 dpi: a chequerboard (1 bpp), or gradients (8 bpp grey,
+        /// 24 bpp RGB).
+        /// </summary>
+        private static void WriteTiff(string fileName, int width, int height, int bitsPerPixel)
+        {
+            var rowBytes = (width * bitsPerPixel + 7) / 8;
+            var data = new byte[rowBytes * height];
+            for (var y = 0; y < height; y++)
+            {
+                for (var x = 0; x < width; x++)
+                {
+                    if (bitsPerPixel == 1)
+                        data[y * rowBytes + x / 8] |= (byte)((x / 10 + y / 10) % 2 << (7 - x % 8));
+                    else if (bitsPerPixel == 8)
+                        data[y * rowBytes + x] = (byte)(x + y);
+                    else
+                    {
+                        data[y * rowBytes + x * 3] = (byte)x;
+                        data[y * rowBytes + x * 3 + 1] = (byte)y;
+                        data[y * rowBytes + x * 3 + 2] = 128;
+                    }
+                }
+            }
+
+            var samples = bitsPerPixel == 24 ? 3 : 1;
+            using (var writer = new BinaryWriter(File.Create(fileName)))
+            {
+                writer.Write(new byte[] { 0x49, 0x49, 42, 0 });
+                writer.Write(8u + (uint)data.Length + 22);
+                writer.Write(data);
+                // BitsPerSample 8, 8, 8 (at 8 + length), resolution 200/1 (at + 6).
+                writer.Write(new ushort[] { 8, 8, 8 }.SelectMany(BitConverter.GetBytes).ToArray());
+                writer.Write(new uint[] { 200, 1, 200, 1 }.SelectMany(BitConverter.GetBytes).ToArray());
+                var entries = new uint[][]
+                {
+                    new uint[] { 256, 4, 1, (uint)width },
+                    new uint[] { 257, 4, 1, (uint)height },
+                    new uint[] { 258, 3, (uint)samples, samples == 3 ? 8u + (uint)data.Length : (uint)bitsPerPixel },
+                    new uint[] { 259, 3, 1, 1 },
+                    new uint[] { 262, 3, 1, samples == 3 ? 2u : 1u },
+                    new uint[] { 273, 4, 1, 8 },
+                    new uint[] { 277, 3, 1, (uint)samples },
+                    new uint[] { 278, 4, 1, (uint)height },
+                    new uint[] { 279, 4, 1, (uint)data.Length },
+                    new uint[] { 282, 5, 1, 8u + (uint)data.Length + 6 },
+                    new uint[] { 283, 5, 1, 8u + (uint)data.Length + 14 },
+                    new uint[] { 296, 3, 1, 2 }
+                };
+                writer.Write((ushort)entries.Length);
+                foreach (var entry in entries)
+                {
+                    writer.Write((ushort)entry[0]);
+                    writer.Write((ushort)entry[1]);
+                    writer.Write(entry[2]);
+                    writer.Write(entry[3]);
+                }
+                writer.Write(0u);
+            }
+        }
+
+        private class Application : IApplication
+        {
+            internal Application(string serialNumber)
+            {
+                SerialNumber = serialNumber;
+            }
+
+            public string SerialNumber { get; }
+        }
+
+        private class Document : IDocument
+        {
+            private readonly IPage m_Page;
+
+            internal Document(IPage page)
+            {
+                m_Page = page;
+            }
+
+            public int Number => 1;
+            public DateTime CreationDateTime => DateTime.Now;
+            public int IndexDataCount => 0;
+            public Guid GetIndexDataId(int position) => Guid.Empty;
+            public string GetIndexDataLabel(int position) => null;
+            public string GetIndexDataValue(int position) => null;
+            public string GetIndexDataValue(string label) => null;
+            public int PageCount => 1;
+            public IPage GetPage(int pageNumber) => m_Page;
+        }
+
+        /// <summary>
+        /// A licence record as ExportConnectorSettings writes it (same type id and layout), which
+        /// says "activated" without the server having said so.
+        /// </summary>
+        private class ForgedRecord : GALRANIA.Common.ISerializable
+        {
+            public Guid TypeId => new Guid("b7d3c1e2-5a4f-4c8e-9f61-2d0a8e4b7c35");
+            public string Label => "ExportConnectorSettings";
+
+            public GALRANIA.Common.ISerializable Deserialize(Deserializer reader)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void Serialize(Serializer writer)
+            {
+                writer.Write(1);
+                writer.WritePassword("ABCD-1234");
+                writer.Write(true);
+                writer.Write(false);
+            }
+        }
+    }
+}
