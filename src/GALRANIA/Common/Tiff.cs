@@ -190,7 +190,7 @@ namespace GALRANIA.Common
                         {
                             var parameters = new EncoderParameters(1);
                             parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)JpegQuality);
-                            Bitmap.Save(jpeg, ImageCodecInfo.GetImageEncoders().First(codec => ImageFormat.Jpeg.Guid == codec.FormatID), parameters);
+                            Bitmap.Save(jpeg, Utilities.GetImageCodecInfo("image/jpeg"), parameters);
                             return jpeg.ToArray();
                         }
                 }
