@@ -73,5 +73,144 @@ namespace CB_Email.Tests
             Assert.Equal(new[] { "Invoice-1002.PDF", "terms.txt" }, m_Smtp.Messages[1].Message.Attachments.OfType<MimePart>().Select(part => part.FileName));
             Assert.Equal("Invoice 1003", m_Smtp.Messages[2].Message.Subject);
         }
+
+        [Fact]
+        public void AttachmentTypeGivesTheExtensionAndMediaType()
+        {
+            var settings = TestHost.SmtpSettings(m_Smtp.Port);
+            var batch = m_Host.Batch("Batch002", "To\tCustomer\tInvoice", "ann@example.com\tAnn\t1001\t" + m_Host.Page("a1") + "\t" + m_Host.Page("a2"));
+            settings.FileType = new CB_Email_3._3.TIF.ExporterImageImageOnlyTif().Id;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new GALRANIA.Common.Serializer(stream))
+                {
+                    writer.Write(0);
+                    writer.Write((int)CB_Email_3._3.TIF.ExporterImageImageOnlyTif.TiffFormat.Uncompressed);
+                    writer.Write(0);
+                }
+                settings.ExporterSettings[settings.FileType] = stream.ToArray();
+            }
+            Assert.Empty(m_Host.Export(settings, batch));
+            settings.FileType = new CB_Email_3._3.PDF.ExporterImageImageOnlyPdfA().Id;
+            Assert.Empty(m_Host.Export(settings, batch));
+
+            var tif = (MimePart)m_Smtp.Messages[0].Message.Attachments.Single();
+            Assert.Equal("Invoice-1001.TIF", tif.FileName);
+            Assert.Equal("image/tiff", tif.ContentType.MimeType);
+            var stored = new MemoryStream();
+            tif.Content.DecodeTo(stored);
+            using (var image = System.Drawing.Image.FromStream(stored))
+                Assert.Equal(2, image.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page));
+            var pdfA = (MimePart)m_Smtp.Messages[1].Message.Attachments.Single();
+            Assert.Equal("application/pdf", pdfA.ContentType.MimeType);
+        }
+
+        [Fact]
+        public void EmptyRecipientIsSkippedWhenAllowed()
+        {
+            var settings = TestHost.SmtpSettings(m_Smtp.Port);
+            settings.AllowNoTo = true;
+            var batch = m_Host.Batch("Batch003", "To\tCustomer\tInvoice",
+                "\tAnn\t1001\t" + m_Host.Page("a1"),
+                "bob@example.com\tBob\t1002\t" + m_Host.Page("b1"));
+
+            Assert.Empty(m_Host.Export(settings, batch));
+
+            Assert.Equal("Invoice 1002", m_Smtp.Messages.Single().Message.Subject);
+        }
+
+        [Fact]
+        public void MissingDiskFileFailsItsDocumentUnlessTheRuleIsContinue()
+        {
+            var settings = TestHost.SmtpSettings(m_Smtp.Port);
+            settings.AttachDiskFile = true;
+            settings.DiskFileName = "<IndexValue4>";
+            var batch = m_Host.Batch("Batch004", "To\tCustomer\tInvoice\tDisk",
+                "ann@example.com\tAnn\t1001\t" + Path.Combine(m_Host.Folder, "missing.txt") + "\t" + m_Host.Page("a1"));
+
+            Assert.Equal(new[] { "document 1: Invalid disk file name." }, m_Host.Export(settings, batch));
+            Assert.Empty(m_Smtp.Messages);
+
+            settings.Error = ExportSettings.ErrorMode.Continue;
+            Assert.Empty(m_Host.Export(settings, batch));
+            Assert.Equal(new[] { "Invoice-1001.PDF" }, m_Smtp.Messages.Single().Message.Attachments.OfType<MimePart>().Select(part => part.FileName));
+        }
+
+        [Fact]
+        public void FailedDocumentReachesTheSecondConnectorWithItsError()
+        {
+            var second = TestHost.SmtpSettings(m_Smtp.Port);
+            second.To = "Supervisor";
+            second.MessageText = "[Error]";
+            var secondSettings = new MemoryStream();
+            second.Serialize(ExportConnector.StringId, secondSettings);
+            var id = new ExportConnector().Id;
+            var settings = TestHost.SmtpSettings(m_Smtp.Port);
+            settings.AttachDiskFile = true;
+            settings.DiskFileName = "<IndexValue4>";
+            settings.ExportFailed = true;
+            settings.InvalidErrorField = "Error";
+            settings.Connector = new Connector(id, true, new Dictionary<Guid, byte[]> { { id, secondSettings.ToArray() } }, new Dictionary<Guid, byte[]>());
+            var disk = Path.Combine(m_Host.Folder, "terms.txt");
+            File.WriteAllText(disk, "terms");
+            var batch = m_Host.Batch("Batch005", "To\tCustomer\tInvoice\tDisk\tSupervisor\tError",
+                "ann@example.com\tAnn\t1001\tmissing.txt\tboss@example.com\t\t" + m_Host.Page("a1"),
+                "bob@example.com\tBob\t1002\t" + disk + "\tboss@example.com\t\t" + m_Host.Page("b1"));
+
+            Assert.Empty(m_Host.Export(settings, batch));
+
+            Assert.Equal(new[] { "bob@example.com", "boss@example.com" }, m_Smtp.Messages.Select(message => message.Recipients.Single()));
+            Assert.Equal("Invoice 1001", m_Smtp.Messages[1].Message.Subject);
+            Assert.Equal("Invalid disk file name.", m_Smtp.Messages[1].Message.TextBody.Trim());
+        }
+
+        [Fact]
+        public void ReleaseStopsBeforeSendingOnMissingRecipientOrDemonstrationLimits()
+        {
+            var settings = TestHost.SmtpSettings(m_Smtp.Port);
+            var page = m_Host.Page("a1");
+            var eleven = Enumerable.Range(1, 11).Select(n => "ann@example.com\tAnn\t" + n + "\t" + page).ToArray();
+            var pages = "ann@example.com\tAnn\t1\t" + string.Join("\t", Enumerable.Repeat(page, 101));
+
+            Assert.Contains("demonstration mode, only batches containing up to 10 documents", m_Host.Export(settings, m_Host.Batch("Eleven", "To\tCustomer\tInvoice", eleven)).Single());
+            Assert.Contains("demonstration mode", m_Host.Export(settings, m_Host.Batch("Pages", "To\tCustomer\tInvoice", pages)).Single());
+            settings.To = "";
+            Assert.Equal(new[] { "batch: No recipient defined in the export setup dialog box." }, m_Host.Export(settings, m_Host.Batch("One", "To\tCustomer\tInvoice", eleven[0])));
+            Assert.Empty(m_Smtp.Messages);
+        }
+
+        [Fact]
+        public void NoChunkSendsWithDataAndLogWritesTheConversation()
+        {
+            using (var chunking = new SmtpListener(chunking: true))
+            {
+                var settings = TestHost.SmtpSettings(chunking.Port);
+                var batch = m_Host.Batch("Batch006", "To\tCustomer\tInvoice", "ann@example.com\tAnn\t1001\t" + m_Host.Page("a1"));
+                Assert.Empty(m_Host.Export(settings, batch));
+                settings.NoChunk = true;
+                settings.Log = true;
+                var logDirectory = GALRANIA.Common.Utilities.GetSpecialName(GALRANIA.Common.Utilities.SpecialName.ExportLogDirectory, ExportConnector.StringId);
+                var logs = Directory.GetFiles(logDirectory);
+                var questions = new List<string>();
+                using (TestHost.Answer(DialogResult.Yes, questions))
+                    Assert.Empty(m_Host.Export(settings, batch));
+
+                Assert.Equal(new[] { true, false }, chunking.Messages.Select(message => message.Bdat));
+                Assert.Single(questions);
+                var log = Directory.GetFiles(logDirectory).Except(logs).Single();
+                Assert.Contains("MAIL FROM:<scanner@example.com>", File.ReadAllText(log));
+            }
+        }
+
+        [Fact]
+        public void ProductInfosNameTheConnectorAndItsVersion()
+        {
+            var connector = new ExportConnector();
+            var info = connector.ProductInfos(new Dictionary<string, string[]>())["GALRANIA.Id"];
+
+            Assert.Equal(connector.Id.ToString(), info[1]);
+            Assert.Equal(typeof(ExportConnector).Assembly.GetName().Version.ToString(), info[4]);
+            Assert.NotEqual(Guid.Empty, connector.Id);
+        }
     }
 }
