@@ -761,7 +761,7 @@ namespace CB_Email.Dialog
       // 
       // tipMessageText
       // 
-      this.tipMessageText.EditValue = global::CB_Email.Properties.Resources.Info;
+      this.tipMessageText.EditValue = global::CB_Email_3._3.Properties.Resources.Info;
       this.tipMessageText.Location = new System.Drawing.Point(94, 23);
       this.tipMessageText.Name = "tipMessageText";
       this.tipMessageText.Properties.AllowFocused = false;
@@ -858,7 +858,7 @@ namespace CB_Email.Dialog
       // 
       // tipMessageHtml
       // 
-      this.tipMessageHtml.EditValue = global::CB_Email.Properties.Resources.Info;
+      this.tipMessageHtml.EditValue = global::CB_Email_3._3.Properties.Resources.Info;
       this.tipMessageHtml.Location = new System.Drawing.Point(89, 0);
       this.tipMessageHtml.Name = "tipMessageHtml";
       this.tipMessageHtml.Properties.AllowFocused = false;
@@ -966,7 +966,7 @@ namespace CB_Email.Dialog
       // 
       this.tipSendDelay.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
       this.tipSendDelay.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-      this.tipSendDelay.EditValue = global::CB_Email.Properties.Resources.Info;
+      this.tipSendDelay.EditValue = global::CB_Email_3._3.Properties.Resources.Info;
       this.tipSendDelay.Location = new System.Drawing.Point(94, 276);
       this.tipSendDelay.Name = "tipSendDelay";
       this.tipSendDelay.Properties.AllowFocused = false;
@@ -1221,7 +1221,7 @@ namespace CB_Email.Dialog
       // tipTo
       // 
       this.tipTo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-      this.tipTo.EditValue = global::CB_Email.Properties.Resources.Info;
+      this.tipTo.EditValue = global::CB_Email_3._3.Properties.Resources.Info;
       this.tipTo.Location = new System.Drawing.Point(94, 127);
       this.tipTo.Name = "tipTo";
       this.tipTo.Properties.AllowFocused = false;
@@ -1238,7 +1238,7 @@ namespace CB_Email.Dialog
       // tipAllowNoTo
       // 
       this.tipAllowNoTo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-      this.tipAllowNoTo.EditValue = global::CB_Email.Properties.Resources.Info;
+      this.tipAllowNoTo.EditValue = global::CB_Email_3._3.Properties.Resources.Info;
       this.tipAllowNoTo.Location = new System.Drawing.Point(94, 150);
       this.tipAllowNoTo.Name = "tipAllowNoTo";
       this.tipAllowNoTo.Properties.AllowFocused = false;
@@ -1337,7 +1337,7 @@ namespace CB_Email.Dialog
       // 
       // btnGmailConnect
       // 
-      this.btnGmailConnect.EditValue = global::CB_Email.Properties.Resources.GmailEnabled;
+      this.btnGmailConnect.EditValue = global::CB_Email_3._3.Properties.Resources.GmailEnabled;
       this.btnGmailConnect.Location = new System.Drawing.Point(113, 1);
       this.btnGmailConnect.Name = "btnGmailConnect";
       this.btnGmailConnect.Properties.AllowFocused = false;

@@ -6,11 +6,13 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GALRANIA.Common;
+using GALRANIA.Email.Common;
 using CB_Email.Common.Extensions;
 using CB_Email.Gmail;
-using CB_Email.Office;
-using CB_Email.PDF;
-using CB_Email.Properties;
+using CB_Email_3._3;
+using CB_Email_3._3.Office;
+using CB_Email_3._3.PDF;
+using CB_Email_3._3.Properties;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
@@ -1222,7 +1224,7 @@ namespace CB_Email.Dialog
           }
 
           // fetch access token
-          m_OfficeConnection.Connect(false, 100, 30, forceLogin ? new OfficeUser() : OfficeUser.UserInfo(txtOfficeUserName.Text));
+          m_OfficeConnection.Connect(string.Empty, false, 100, 30, forceLogin ? new OfficeUser() : OfficeUser.UserInfo(txtOfficeUserName.Text));
           if (m_OfficeConnection.Connected)
           {
             // The user info returned is saved for reuse before the token is checked.
