@@ -154,6 +154,7 @@ namespace DevExpress.XtraBars
                 item.Click += (s, e) => OnItemClick(current);
                 m_Strip.Items.Add(item);
             }
+            if (Manager?.Form != null) m_Strip.Font = Manager.Form.Font;
             if (m_Strip.Items.Count > 0) m_Strip.Show(screenPoint);
         }
 

@@ -108,13 +108,13 @@ namespace DevExpress.XtraEditors
         public bool Horizontal
         {
             get => m_Horizontal;
-            set { m_Horizontal = value; m_LastTotal = Total; Cursor = value ? Cursors.VSplit : Cursors.HSplit; PerformLayout(); }
+            set { m_Horizontal = value; m_LastTotal = Total; Cursor = value ? Cursors.VSplit : Cursors.HSplit; Arrange(); }
         }
 
         public int SplitterPosition
         {
             get => m_Position;
-            set { m_Position = value; PerformLayout(); }
+            set { m_Position = value; Arrange(); }
         }
 
         int Total => m_Horizontal ? ClientSize.Width : ClientSize.Height;
@@ -128,12 +128,20 @@ namespace DevExpress.XtraEditors
                 else if (FixedPanel == SplitFixedPanel.None) m_Position = (int)((long)m_Position * total / m_LastTotal);
             }
             m_LastTotal = total;
+            Arrange();
             base.OnResize(e);
         }
 
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
+            Arrange();
+        }
+
+        /// <summary>Sizes the panels at once (also while layout is suspended), so that the designer
+        /// places their anchored children against the final panel sizes.</summary>
+        void Arrange()
+        {
             var size = ClientSize;
             int position = Math.Max(0, Math.Min(m_Position, Total - SplitterSize));
             if (m_Horizontal)

@@ -71,6 +71,7 @@ namespace DevExpress.XtraEditors
         /// then shows it as a Windows Forms context menu.</summary>
         void OnMenuOpening(object sender, CancelEventArgs e)
         {
+            m_Strip.Font = Font;
             if (m_Menu == null)
             {
                 m_Menu = new DXPopupMenu();
@@ -253,6 +254,7 @@ namespace DevExpress.XtraEditors
                 m_DropDown.Items.Add(item);
             }
             m_DropDown.MinimumSize = new Size(Width, 0);
+            m_DropDown.Font = Font;
             if (m_DropDown.Items.Count > 0) m_DropDown.Show(this, new Point(0, Height));
         }
 

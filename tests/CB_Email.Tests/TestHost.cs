@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CB_Email_3._3;
 using Xunit;
@@ -94,17 +95,21 @@ namespace CB_Email.Tests
         }
 
         /// <summary>
-        /// Until disposed, every dialog that opens is closed with the given answer; the texts
+        /// Until disposed, every dialog that opens from now on is closed with the given answer; the texts
         /// of the closed dialogs are collected.
         /// </summary>
         public static IDisposable Answer(DialogResult answer, List<string> texts)
         {
             var timer = new Timer { Interval = 100 };
+            var open = Application.OpenForms.Cast<Form>().ToList();
             timer.Tick += (sender, e) =>
             {
-                foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                foreach (var form in Application.OpenForms.Cast<Form>().Except(open).ToList())
                 {
-                    texts.Add(string.Join(" ", form.Controls.Cast<Control>().Select(control => control.Text)));
+                    // A message box may draw its text itself: its string fields are read too.
+                    texts.Add(string.Join(" ", form.Controls.Cast<Control>().Select(control => control.Text)
+                        .Concat(form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Where(field => typeof(string) == field.FieldType).Select(field => (string)field.GetValue(form)))));
                     form.DialogResult = answer;
                     form.Close();
                 }
