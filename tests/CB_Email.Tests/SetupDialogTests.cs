@@ -216,5 +216,30 @@ namespace CB_Email.Tests
             Assert.Equal("test@example.com", sent.Recipients.Single());
             Assert.Equal("Test email", sent.Message.Subject);
         }
+
+        [Fact]
+        public void ImageSetupKeepsItsValuesAndRefusesAMissingImage()
+        {
+            using (var dialog = new CB_Email.Dialog.HtmlImageSetupDialog(true, true))
+            {
+                dialog.Show();
+                Application.DoEvents();
+                dialog.ThumbnailPage = -2;
+                dialog.ThumbnailSize = new System.Drawing.Size(320, 240);
+                dialog.ThumbnailBorder = 3;
+                dialog.ThumbnailBorderColor = System.Drawing.Color.FromArgb(200, 30, 40);
+                dialog.ImageFileName = " " + Path.Combine(m_Host.Folder, "missing.png") + " ";
+
+                Assert.Equal(-2, dialog.ThumbnailPage);
+                Assert.Equal(new System.Drawing.Size(320, 240), dialog.ThumbnailSize);
+                Assert.Equal(3, dialog.ThumbnailBorder);
+                Assert.Equal(System.Drawing.Color.FromArgb(200, 30, 40).ToArgb(), dialog.ThumbnailBorderColor.ToArgb());
+                var texts = new List<string>();
+                using (TestHost.Answer(DialogResult.OK, texts))
+                    typeof(CB_Email.Dialog.HtmlImageSetupDialog).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                Assert.Contains("Please select the image file.", texts.Single());
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+            }
+        }
     }
 }
