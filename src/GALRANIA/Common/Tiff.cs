@@ -371,7 +371,7 @@ namespace GALRANIA.Common
         /// CCITT group 4 (ITU-T T.6) data of the grey levels, below 128 black; white runs are
         /// white pixels, the end closed by EOFB.
         /// </summary>
-        private static byte[] EncodeCcitt4(byte[] grey, int width, int height)
+        internal static byte[] EncodeCcitt4(byte[] grey, int width, int height)
         {
             var output = new List<byte>();
             int accumulator = 0, bits = 0;

@@ -194,9 +194,9 @@ namespace CB_Email_3._3.Common.PdfLib
 
         /// <summary>
         /// The data in zlib format (RFC 1950), which FlateDecode expects: a 2-byte header, the
-        /// deflate data and the Adler-32 checksum.
+        /// deflate data and the Adler-32 checksum (also TIFF compression 8).
         /// </summary>
-        private static byte[] Zlib(byte[] data)
+        internal static byte[] Zlib(byte[] data)
         {
             var output = new MemoryStream();
             // Deflate with a 32 KB window; 0x789C is a multiple of 31 as the header check requires.
