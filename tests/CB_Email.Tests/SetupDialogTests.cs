@@ -241,5 +241,21 @@ namespace CB_Email.Tests
                 Assert.Equal(DialogResult.None, dialog.DialogResult);
             }
         }
+
+        [Fact]
+        public void CopiedSettingsPasteBack()
+        {
+            var settings = FullSettings();
+            using (var dialog = Open(settings))
+            {
+                typeof(SetupDialog).GetMethod("mnuCopy_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
+                Field<TextEdit>(dialog, "txtSubject").Text = "Changed";
+                Field<TextEdit>(dialog, "txtServerAddress").Text = "other.example.com";
+
+                typeof(SetupDialog).GetMethod("mnuPaste_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
+                Click(dialog, "btnOK");
+            }
+            Assert.Equal(Bytes(FullSettings()), Bytes(settings));
+        }
     }
 }
