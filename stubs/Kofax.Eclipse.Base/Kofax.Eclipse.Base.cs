@@ -101,9 +101,13 @@ namespace Kofax.Eclipse.Base
         void Setup(IDictionary<string, string> releaseData);
     }
 
-    public interface IDocumentOutputConverter : IExporterEx
+    public interface IDocumentOutputConverter : IExporter
     {
         string DefaultExtension { get; }
+        bool IsCustomizable { get; }
+        void SerializeSettings(Stream output);
+        void DeserializeSettings(Stream input);
+        void Setup(IDictionary<string, string> releaseData);
         void Setup(IDictionary<string, string> releaseData, List<IDocument> documents);
         void Convert(IDocument document, string outputFileName);
     }

@@ -11,28 +11,43 @@ namespace GALRANIA.Common
     /// </summary>
     internal class FileType
     {
-        private readonly IExporterEx m_Exporter;
+        private readonly IExporter m_Exporter;
+        private readonly IExporterEx m_ExporterEx;
+        private readonly IDocumentOutputConverter m_Converter;
         private readonly IJob m_Job;
         private readonly IDictionary<string, string> m_ReleaseData;
 
         internal FileType(IExporterEx exporter, IJob job, IDictionary<string, string> releaseData)
         {
-            m_Exporter = exporter;
+            m_Exporter = m_ExporterEx = exporter;
+            m_Job = job;
+            m_ReleaseData = releaseData;
+        }
+
+        internal FileType(IDocumentOutputConverter converter, IJob job, IDictionary<string, string> releaseData)
+        {
+            m_Exporter = m_Converter = converter;
             m_Job = job;
             m_ReleaseData = releaseData;
         }
 
         internal Guid Id => m_Exporter.Id;
-        internal bool IsCustomizable => m_Exporter.IsCustomizable;
+        internal bool IsCustomizable => m_ExporterEx?.IsCustomizable ?? m_Converter.IsCustomizable;
 
         internal void SerializeSettings(Stream output)
         {
-            m_Exporter.SerializeSettings(output);
+            if (null != m_ExporterEx)
+                m_ExporterEx.SerializeSettings(output);
+            else
+                m_Converter.SerializeSettings(output);
         }
 
         internal void DeserializeSettings(Stream input)
         {
-            m_Exporter.DeserializeSettings(input);
+            if (null != m_ExporterEx)
+                m_ExporterEx.DeserializeSettings(input);
+            else
+                m_Converter.DeserializeSettings(input);
         }
 
         /// <summary>
@@ -40,7 +55,10 @@ namespace GALRANIA.Common
         /// </summary>
         internal void Setup()
         {
-            m_Exporter.Setup(m_ReleaseData);
+            if (null != m_ExporterEx)
+                m_ExporterEx.Setup(m_ReleaseData);
+            else
+                m_Converter.Setup(m_ReleaseData);
         }
 
         public override string ToString()

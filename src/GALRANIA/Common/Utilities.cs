@@ -161,7 +161,7 @@ namespace GALRANIA.Common
                 new CB_Email_3._3.PDF.ExporterImageImageOnlyPdfA(),
                 new CB_Email_3._3.TIF.ExporterImageImageOnlyTif()
             };
-            foreach (IExporterEx exporter in exporters)
+            foreach (IDocumentOutputConverter exporter in exporters)
             {
                 if (exporter.IsCustomizable)
                     using (var stream = new MemoryStream(settings.ContainsKey(exporter.Id) ? settings[exporter.Id] : new byte[0]))
@@ -172,7 +172,7 @@ namespace GALRANIA.Common
 
         internal static void SerializeExporters(IList<IExporter> exporters, IDictionary<Guid, byte[]> settings)
         {
-            foreach (var exporter in exporters.OfType<IExporterEx>().Where(exporter => exporter.IsCustomizable))
+            foreach (var exporter in exporters.OfType<IDocumentOutputConverter>().Where(exporter => exporter.IsCustomizable))
             {
                 using (var stream = new MemoryStream())
                 {
