@@ -69,6 +69,10 @@ namespace CB_Email.Tests
             using (var output = File.Create(pdf))
                 attachments[0].Content.DecodeTo(output);
             Assert.Matches(@"Pages:\s+2\n", ConverterTests.Run("pdfinfo", pdf));
+            // Demonstration mode: the page's white lower half carries the stamp.
+            ConverterTests.Run("pdftoppm", "-r 50 -gray -f 1 -l 1 \"" + pdf + "\" \"" + Path.Combine(m_Host.Folder, "page") + "\"");
+            var rendered = File.ReadAllBytes(Directory.GetFiles(m_Host.Folder, "page*.pgm").Single());
+            Assert.Contains(rendered.Skip(rendered.Length / 2), level => level < 128);
 
             Assert.Equal(new[] { "Invoice-1002.PDF", "terms.txt" }, m_Smtp.Messages[1].Message.Attachments.OfType<MimePart>().Select(part => part.FileName));
             Assert.Equal("Invoice 1003", m_Smtp.Messages[2].Message.Subject);

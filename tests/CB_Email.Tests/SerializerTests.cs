@@ -27,5 +27,21 @@ namespace CB_Email.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, read.ConnectorSettings[guid]);
             Assert.Empty(read.ExporterSettings[Guid.Empty]);
         }
+
+        [Fact]
+        public void ConnectorOfAnUnknownVersionFallsBackToTheDefaults()
+        {
+            var stream = new MemoryStream();
+            var writer = new Serializer(stream);
+            writer.Write(1);
+            writer.Write(Guid.NewGuid());
+            stream.Position = 0;
+
+            var read = new Connector(new Deserializer(stream));
+
+            Assert.Equal(new Connector().Guid, read.Guid);
+            Assert.False(read.Enabled);
+            Assert.Empty(read.ConnectorSettings);
+        }
     }
 }

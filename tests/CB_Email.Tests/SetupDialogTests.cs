@@ -83,6 +83,8 @@ namespace CB_Email.Tests
         private static SetupDialog Open(ExportSettings settings)
         {
             var job = new HostJob(new IIndexField[] { new HostIndexField("To"), new HostIndexField("Customer"), new HostIndexField("Invoice") });
+            // As ExportSettings.Setup does before it opens the dialog.
+            ExportConnectorSettings.CreateInstance(ExportConnector.StringId, new HostApplication().SerialNumber, 1);
             var dialog = new SetupDialog(settings, settings.Log, Path.GetTempPath(), new List<IExporter>(), job, new Dictionary<string, string>(), new HostApplication());
             dialog.Show();
             Application.DoEvents();
@@ -157,6 +159,7 @@ namespace CB_Email.Tests
             var before = Bytes(settings);
             using (var dialog = Open(settings))
             {
+                Assert.EndsWith(" - Setup - Demonstration mode", dialog.Text);
                 Assert.Empty(Click(dialog, "btnOK"));
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
             }

@@ -309,7 +309,8 @@ namespace GALRANIA.Common
         }
 
         /// <summary>
-        /// Dots per inch in one direction; without a usable resolution tag, the bitmap's.
+        /// Dots per inch in one direction; without a usable resolution tag, the bitmap's, and
+        /// 96 (as GDI+ gives on Windows) where the bitmap has none either (libgdiplus gives 0).
         /// </summary>
         private float Dpi(int tag)
         {
@@ -320,7 +321,8 @@ namespace GALRANIA.Common
                 // Unit 2 is the inch, 3 the centimetre.
                 return values[0] / (float)values[1] * (3 == unit ? 2.54f : 1f);
             }
-            return XResolution == tag ? Bitmap.HorizontalResolution : Bitmap.VerticalResolution;
+            var dpi = XResolution == tag ? Bitmap.HorizontalResolution : Bitmap.VerticalResolution;
+            return 0 < dpi ? dpi : 96f;
         }
 
         /// <summary>

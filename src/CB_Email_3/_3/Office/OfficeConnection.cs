@@ -17,14 +17,6 @@ namespace CB_Email_3._3.Office
 
         public bool Connected { get { return User.Connected; } }
 
-        /// <summary>
-        /// As the other Connect, with logging off (the older setup dialog keeps no log).
-        /// </summary>
-        public void Connect(bool exportQueue, int timeoutSeconds, int retryDelaySeconds, OfficeUser user)
-        {
-            Connect(string.Empty, exportQueue, timeoutSeconds, retryDelaySeconds, user);
-        }
-
         public void Connect(string logDirectory, bool exportQueue, int timeoutSeconds, int retryDelaySeconds, OfficeUser user)
         {
             Log = new Log(logDirectory);
