@@ -23,14 +23,9 @@ namespace CB_Email.Tests
 
         public void Dispose()
         {
-            foreach (var path in ExportConnectorSettings.Paths(m_StringId))
-            {
-                var folder = Path.GetDirectoryName(path);
-                if (File.Exists(folder))
-                    File.Delete(folder);
-                if (Directory.Exists(folder))
-                    Directory.Delete(folder, true);
-            }
+            var folder = Path.GetDirectoryName(ExportConnectorSettings.FilePath(m_StringId));
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
         }
 
         [Fact]
@@ -39,7 +34,7 @@ namespace CB_Email.Tests
             Assert.False(ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1).CheckActivated());
 
             // A record file that claims the activation is not taken on its word.
-            var path = ExportConnectorSettings.Paths(m_StringId).First();
+            var path = ExportConnectorSettings.FilePath(m_StringId);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             Serializer.ToFile(new ForgedRecord(), path);
             var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
@@ -90,7 +85,7 @@ namespace CB_Email.Tests
             }
 
             Assert.False(activated);
-            Assert.DoesNotContain(ExportConnectorSettings.Paths(m_StringId), File.Exists);
+            Assert.False(File.Exists(ExportConnectorSettings.FilePath(m_StringId)));
             var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
             Assert.Equal("", settings.ActivationCode);
             Assert.False(settings.CheckActivated());
@@ -106,23 +101,6 @@ namespace CB_Email.Tests
             var read = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
             Assert.Equal("ABCD-1234", read.ActivationCode);
             Assert.False(read.CheckActivated());
-        }
-
-        [Fact]
-        public void RecordFallsBackWhenTheCommonFolderCannotBeWritten()
-        {
-            // A file where the connector's common folder should be: the folder cannot be made.
-            var paths = ExportConnectorSettings.Paths(m_StringId).ToList();
-            var blocked = Path.GetDirectoryName(paths[0]);
-            Directory.CreateDirectory(Path.GetDirectoryName(blocked));
-            File.WriteAllText(blocked, "");
-
-            var settings = ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1);
-            settings.ActivationCode = "ABCD-1234";
-            settings.Save();
-
-            Assert.True(File.Exists(paths[1]));
-            Assert.Equal("ABCD-1234", ExportConnectorSettings.CreateInstance(m_StringId, "SN-1", 1).ActivationCode);
         }
 
         [Theory]

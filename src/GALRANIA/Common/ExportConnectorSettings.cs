@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using GALRANIA.Licensing;
 
 namespace GALRANIA.Common
@@ -180,39 +178,22 @@ namespace GALRANIA.Common
         }
 
         /// <summary>
-        /// Writes the licence record. When the common application data folder cannot be written,
-        /// the record goes to the user's application data folder; when neither can, it is kept for
-        /// this process only.
+        /// Writes the licence record to its file.
         /// </summary>
         public void Save()
         {
-            foreach (var path in Paths(m_StringId))
-            {
-                try
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(path));
-                    Serializer.ToFile(m_Record, path);
-                    return;
-                }
-                catch (Exception)
-                {
-                    // Not writable (no rights, read-only file system): try the next folder.
-                }
-            }
+            var path = FilePath(m_StringId);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Serializer.ToFile(m_Record, path);
         }
 
         /// <summary>
-        /// The places of the record's file, first choice first: under the common application data
-        /// folder, then under the user's (on Mono on Linux: /usr/share and ~/.local/share).
+        /// The record's file, under the common application data folder (on Mono on Linux:
+        /// /usr/share).
         /// </summary>
-        internal static IEnumerable<string> Paths(string stringId)
+        internal static string FilePath(string stringId)
         {
-            foreach (var folder in new[] { Environment.SpecialFolder.CommonApplicationData, Environment.SpecialFolder.LocalApplicationData })
-            {
-                var root = Environment.GetFolderPath(folder);
-                if (!string.IsNullOrEmpty(root))
-                    yield return Path.Combine(root, "GALRANIA", stringId, FileName);
-            }
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "GALRANIA", stringId, FileName);
         }
 
         private void EnsureChecked()
@@ -222,24 +203,18 @@ namespace GALRANIA.Common
         }
 
         /// <summary>
-        /// Reads the newest readable record file (a fallback file written later than the common
-        /// one wins); an empty record when there is none.
+        /// Reads the record file; an empty record when there is none or it cannot be read.
         /// </summary>
         private static Record Load(string stringId)
         {
-            var files = Paths(stringId).Where(File.Exists).OrderByDescending(File.GetLastWriteTimeUtc);
-            foreach (var path in files)
+            try
             {
-                try
-                {
-                    return Deserializer.FromFile<Record>(path);
-                }
-                catch (Exception)
-                {
-                    // Unreadable or damaged: try the next one.
-                }
+                return Deserializer.FromFile<Record>(FilePath(stringId));
             }
-            return new Record();
+            catch (Exception)
+            {
+                return new Record();
+            }
         }
 
         /// <summary>
