@@ -33,7 +33,10 @@ namespace CB_Email.Tests
             File.WriteAllText(disk2, "prices");
             var settings = TestHost.SmtpSettings(m_Smtp.Port);
             settings.Cc.Add("archive@example.com", "Archive");
-            settings.MessageHtml = "<p>Dear [Customer]</p><img src=\"[Document Thumbnail]\" width=\"[Document Thumbnail Width]\">";
+            settings.MessageHtml = "<p>Dear [Customer]</p><img src=\"[Document Thumbnail]\" width=\"[Document Thumbnail Width]\"><img src=\"[Image From Disk]\">";
+            settings.ImageFileName = Path.Combine(m_Host.Folder, "logo.png");
+            using (var logo = new System.Drawing.Bitmap(14, 4))
+                logo.Save(settings.ImageFileName, System.Drawing.Imaging.ImageFormat.Png);
             settings.ThumbnailSize = new System.Drawing.Size(100, 100);
             settings.ReadReceipt = true;
             settings.SendDelay = 5;
@@ -61,6 +64,8 @@ namespace CB_Email.Tests
             var thumbnail = first.BodyParts.OfType<MimePart>().Single(part => part.ContentType.MimeType == "image/jpeg");
             Assert.Contains("src=\"cid:" + thumbnail.ContentId + "\"", first.HtmlBody);
             Assert.Contains("width=\"77\"", first.HtmlBody);
+            var logoPart = first.BodyParts.OfType<MimePart>().Single(part => part.ContentType.MimeType == "image/png");
+            Assert.Contains("src=\"cid:" + logoPart.ContentId + "\"", first.HtmlBody);
 
             var attachments = first.Attachments.OfType<MimePart>().ToList();
             Assert.Equal(new[] { "Invoice-1001.PDF", "terms.txt", "prices.txt" }, attachments.Select(part => part.FileName));
