@@ -18,14 +18,7 @@ namespace GALRANIA.Common
     /// </summary>
     internal static class DemoStamp
     {
-        private enum ColorMode
-        {
-            Bitonal,
-            Gray,
-            Color
-        }
-
-        // TIFF tags read from the source and written to the copy.
+        // TIFF tags written to the copy.
         private const int TagImageWidth = 256;
         private const int TagImageLength = 257;
         private const int TagBitsPerSample = 258;
@@ -44,20 +37,14 @@ namespace GALRANIA.Common
         /// </summary>
         internal static void Stamp(string sourceFileName, string targetFileName)
         {
-            int width, height;
-            ColorMode mode;
-            float xResolution, yResolution;
-            int[] pixels;
-            using (var stream = new FileStream(sourceFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var image = new Bitmap(stream))
-            {
-                width = image.Width;
-                height = image.Height;
-                mode = ColorModeOf(image);
-                xResolution = image.HorizontalResolution;
-                yResolution = image.VerticalResolution;
-                pixels = ReadPixels(image);
-            }
+            // The colour mode is the one PdfWriter sees: from the page's own TIFF tags.
+            var tiff = new Tiff(sourceFileName);
+            var mode = tiff.ColorMode;
+            var image = tiff.Bitmap;
+            int width = image.Width, height = image.Height;
+            float xResolution = image.HorizontalResolution, yResolution = image.VerticalResolution;
+            var pixels = ReadPixels(image);
+            tiff.DisposeBitmap();
 
             var mark = Mark(width, height);
             for (var i = 0; i < pixels.Length; i++)
@@ -68,10 +55,10 @@ namespace GALRANIA.Common
 
             switch (mode)
             {
-                case ColorMode.Bitonal:
+                case BitmapExt.ColorMode.Bw:
                     WriteTiff(targetFileName, width, height, 1, 1, 4, 0, Tiff.EncodeCcitt4(Gray(pixels), width, height), xResolution, yResolution);
                     break;
-                case ColorMode.Gray:
+                case BitmapExt.ColorMode.Grayscale:
                     WriteTiff(targetFileName, width, height, 8, 1, 8, 1, CB_Email_3._3.Common.PdfLib.Resource.Zlib(Gray(pixels)), xResolution, yResolution);
                     break;
                 default:
@@ -85,46 +72,6 @@ namespace GALRANIA.Common
                     WriteTiff(targetFileName, width, height, 8, 3, 8, 2, CB_Email_3._3.Common.PdfLib.Resource.Zlib(rgb), xResolution, yResolution);
                     break;
             }
-        }
-
-        /// <summary>
-        /// The colour mode of the file, from its TIFF tags when it has them (GDI+ may hand any
-        /// TIFF over as 32 bpp), else from the pixel format.
-        /// </summary>
-        private static ColorMode ColorModeOf(Image image)
-        {
-            var bits = ShortTag(image, TagBitsPerSample);
-            var photometric = ShortTag(image, TagPhotometric);
-            if (bits.HasValue && photometric.HasValue)
-            {
-                // Photometric 0 and 1 are white-is-zero and black-is-zero: one grey sample.
-                if ((ShortTag(image, TagSamplesPerPixel) ?? 1) == 1 && photometric.Value <= 1)
-                    return bits.Value == 1 ? ColorMode.Bitonal : ColorMode.Gray;
-                return ColorMode.Color;
-            }
-
-            switch (image.PixelFormat)
-            {
-                case PixelFormat.Format1bppIndexed:
-                    return ColorMode.Bitonal;
-                case PixelFormat.Format16bppGrayScale:
-                    return ColorMode.Gray;
-                case PixelFormat.Format4bppIndexed:
-                case PixelFormat.Format8bppIndexed:
-                    return image.Palette.Entries.All(c => c.R == c.G && c.G == c.B) ? ColorMode.Gray : ColorMode.Color;
-                default:
-                    return ColorMode.Color;
-            }
-        }
-
-        private static int? ShortTag(Image image, int tag)
-        {
-            if (!image.PropertyIdList.Contains(tag))
-                return null;
-            var item = image.GetPropertyItem(tag);
-            if (item.Value == null || item.Value.Length < 2)
-                return null;
-            return item.Type == 4 && 4 <= item.Value.Length ? (int)BitConverter.ToUInt32(item.Value, 0) : BitConverter.ToUInt16(item.Value, 0);
         }
 
         /// <summary>
