@@ -7,27 +7,25 @@ namespace GALRANIA.Common
 {
     /// <summary>
     /// An attachment type of the setup dialog's list: a host exporter or one of the connector's
-    /// image-only converters, with the job and release data its setup needs. Shown by its name.
+    /// image-only converters, with the release data its setup needs (the callers also pass the
+    /// job, which no setup uses). Shown by its name.
     /// </summary>
     internal class FileType
     {
         private readonly IExporter m_Exporter;
         private readonly IExporterEx m_ExporterEx;
         private readonly IDocumentOutputConverter m_Converter;
-        private readonly IJob m_Job;
         private readonly IDictionary<string, string> m_ReleaseData;
 
         internal FileType(IExporterEx exporter, IJob job, IDictionary<string, string> releaseData)
         {
             m_Exporter = m_ExporterEx = exporter;
-            m_Job = job;
             m_ReleaseData = releaseData;
         }
 
         internal FileType(IDocumentOutputConverter converter, IJob job, IDictionary<string, string> releaseData)
         {
             m_Exporter = m_Converter = converter;
-            m_Job = job;
             m_ReleaseData = releaseData;
         }
 

@@ -11,7 +11,6 @@ namespace GALRANIA.Common
     internal static class TempDirectory
     {
         private static readonly object m_Lock = new object();
-        private static string m_Root;
         private static string m_Directory;
         private static int m_Count;
 
@@ -25,16 +24,16 @@ namespace GALRANIA.Common
             {
                 if (m_Directory != null)
                     return;
-                m_Root = Path.Combine(Path.GetTempPath(), name);
-                if (Directory.Exists(m_Root))
+                var root = Path.Combine(Path.GetTempPath(), name);
+                if (Directory.Exists(root))
                 {
-                    foreach (var old in Directory.GetDirectories(m_Root))
+                    foreach (var old in Directory.GetDirectories(root))
                     {
                         if ((DateTime.Now - Directory.GetLastWriteTime(old)).TotalMilliseconds > maxAgeMilliseconds)
                             DeleteDirectory(old);
                     }
                 }
-                m_Directory = Path.Combine(m_Root, Guid.NewGuid().ToString("N"));
+                m_Directory = Path.Combine(root, Guid.NewGuid().ToString("N"));
             }
         }
 
