@@ -247,10 +247,15 @@ namespace CB_Email.Tests
             return Height / 2 <= pixel / Width ? 2 : Width / 2 <= pixel % Width ? 1 : 0;
         }
 
+        private string WriteTiff(string name, int samples, int bits, int photometric, int compression, byte[] strip)
+        {
+            return WriteTiff(Path.Combine(m_Directory, name), Width, Height, samples, bits, photometric, compression, strip);
+        }
+
         /// <summary>
         /// A little-endian TIFF of one strip at 200 dpi.
         /// </summary>
-        private string WriteTiff(string name, int samples, int bits, int photometric, int compression, byte[] strip)
+        internal static string WriteTiff(string path, int width, int height, int samples, int bits, int photometric, int compression, byte[] strip)
         {
             var file = new MemoryStream();
             var writer = new BinaryWriter(file);
@@ -263,9 +268,9 @@ namespace CB_Email.Tests
             // Tag, type (3 short, 4 long, 5 rational), count, value or offset.
             var entries = new uint[,]
             {
-                { 256, 4, 1, Width }, { 257, 4, 1, Height }, { 258, 3, (uint)samples, 1 == samples ? (uint)bits : resolution + 8 },
+                { 256, 4, 1, (uint)width }, { 257, 4, 1, (uint)height }, { 258, 3, (uint)samples, 1 == samples ? (uint)bits : resolution + 8 },
                 { 259, 3, 1, (uint)compression }, { 262, 3, 1, (uint)photometric }, { 273, 4, 1, 8 }, { 277, 3, 1, (uint)samples },
-                { 278, 4, 1, Height }, { 279, 4, 1, (uint)strip.Length }, { 282, 5, 1, resolution }, { 283, 5, 1, resolution }, { 296, 3, 1, 2 }
+                { 278, 4, 1, (uint)height }, { 279, 4, 1, (uint)strip.Length }, { 282, 5, 1, resolution }, { 283, 5, 1, resolution }, { 296, 3, 1, 2 }
             };
             writer.Write((ushort)entries.GetLength(0));
             for (var i = 0; i < entries.GetLength(0); i++)
@@ -278,7 +283,6 @@ namespace CB_Email.Tests
             writer.Write(0u);
             file.Position = 4;
             writer.Write(ifd);
-            var path = Path.Combine(m_Directory, name);
             File.WriteAllBytes(path, file.ToArray());
             return path;
         }

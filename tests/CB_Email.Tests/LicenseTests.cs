@@ -176,39 +176,7 @@ namespace CB_Email.Tests
             }
 
             var samples = bitsPerPixel == 24 ? 3 : 1;
-            using (var writer = new BinaryWriter(File.Create(fileName)))
-            {
-                writer.Write(new byte[] { 0x49, 0x49, 42, 0 });
-                writer.Write(8u + (uint)data.Length + 22);
-                writer.Write(data);
-                // BitsPerSample 8, 8, 8 (at 8 + length), resolution 200/1 (at + 6).
-                writer.Write(new ushort[] { 8, 8, 8 }.SelectMany(BitConverter.GetBytes).ToArray());
-                writer.Write(new uint[] { 200, 1, 200, 1 }.SelectMany(BitConverter.GetBytes).ToArray());
-                var entries = new uint[][]
-                {
-                    new uint[] { 256, 4, 1, (uint)width },
-                    new uint[] { 257, 4, 1, (uint)height },
-                    new uint[] { 258, 3, (uint)samples, samples == 3 ? 8u + (uint)data.Length : (uint)bitsPerPixel },
-                    new uint[] { 259, 3, 1, 1 },
-                    new uint[] { 262, 3, 1, samples == 3 ? 2u : 1u },
-                    new uint[] { 273, 4, 1, 8 },
-                    new uint[] { 277, 3, 1, (uint)samples },
-                    new uint[] { 278, 4, 1, (uint)height },
-                    new uint[] { 279, 4, 1, (uint)data.Length },
-                    new uint[] { 282, 5, 1, 8u + (uint)data.Length + 6 },
-                    new uint[] { 283, 5, 1, 8u + (uint)data.Length + 14 },
-                    new uint[] { 296, 3, 1, 2 }
-                };
-                writer.Write((ushort)entries.Length);
-                foreach (var entry in entries)
-                {
-                    writer.Write((ushort)entry[0]);
-                    writer.Write((ushort)entry[1]);
-                    writer.Write(entry[2]);
-                    writer.Write(entry[3]);
-                }
-                writer.Write(0u);
-            }
+            ConverterTests.WriteTiff(fileName, width, height, samples, samples == 3 ? 8 : bitsPerPixel, samples == 3 ? 2 : 1, 1, data);
         }
 
         private class Application : IApplication
