@@ -70,14 +70,7 @@ namespace CB_Email.Tests
             var attachments = first.Attachments.OfType<MimePart>().ToList();
             Assert.Equal(new[] { "Invoice-1001.PDF", "terms.txt", "prices.txt" }, attachments.Select(part => part.FileName));
             Assert.Equal("application/pdf", attachments[0].ContentType.MimeType);
-            var pdf = Path.Combine(m_Host.Folder, "first.pdf");
-            using (var output = File.Create(pdf))
-                attachments[0].Content.DecodeTo(output);
-            Assert.Matches(@"Pages:\s+2\n", ConverterTests.Run("pdfinfo", pdf));
-            // Demonstration mode: the page's white lower half carries the stamp.
-            ConverterTests.Run("pdftoppm", "-r 50 -gray -f 1 -l 1 \"" + pdf + "\" \"" + Path.Combine(m_Host.Folder, "page") + "\"");
-            var rendered = File.ReadAllBytes(Directory.GetFiles(m_Host.Folder, "page*.pgm").Single());
-            Assert.Contains(rendered.Skip(rendered.Length / 2), level => level < 128);
+            Assert.Matches(@"Pages:\s+2\n", ConverterTests.Run("pdfinfo", AssertStamped(attachments[0], "first")));
 
             Assert.Equal(new[] { "Invoice-1002.PDF", "terms.txt" }, m_Smtp.Messages[1].Message.Attachments.OfType<MimePart>().Select(part => part.FileName));
             Assert.Equal("Invoice 1003", m_Smtp.Messages[2].Message.Subject);
@@ -171,6 +164,22 @@ namespace CB_Email.Tests
             Assert.Equal(new[] { "bob@example.com", "boss@example.com" }, m_Smtp.Messages.Select(message => message.Recipients.Single()));
             Assert.Equal("Invoice 1001", m_Smtp.Messages[1].Message.Subject);
             Assert.Equal("Invalid disk file name.", m_Smtp.Messages[1].Message.TextBody.Trim());
+            AssertStamped(m_Smtp.Messages[1].Message.Attachments.OfType<MimePart>().Single(), "failed");
+        }
+
+        /// <summary>
+        /// Demonstration mode: the PDF attachment's first page, white in its lower half, carries
+        /// the stamp there. Returns the PDF's path.
+        /// </summary>
+        private string AssertStamped(MimePart attachment, string name)
+        {
+            var pdf = Path.Combine(m_Host.Folder, name + ".pdf");
+            using (var output = File.Create(pdf))
+                attachment.Content.DecodeTo(output);
+            ConverterTests.Run("pdftoppm", "-r 50 -gray -f 1 -l 1 \"" + pdf + "\" \"" + Path.Combine(m_Host.Folder, name) + "\"");
+            var rendered = File.ReadAllBytes(Directory.GetFiles(m_Host.Folder, name + "-*.pgm").Single());
+            Assert.Contains(rendered.Skip(rendered.Length / 2), level => level < 128);
+            return pdf;
         }
 
         [Fact]

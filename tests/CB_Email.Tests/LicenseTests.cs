@@ -130,13 +130,21 @@ namespace CB_Email.Tests
                     if (bitsPerPixel == 1)
                         Assert.Equal(4, Tag(after, 259)); // CCITT Group 4
 
-                    // The mark covers a good part of the page and inverts every pixel under it.
+                    // The mark covers a good part of the page and blackens every pixel under it.
                     var mark = DemoStamp.Mark(width, height);
                     Assert.True(width * height / 20 < mark.Count(covered => covered));
                     var inMark = Array.IndexOf(mark, true);
-                    Assert.Equal(before.GetPixel(inMark % width, inMark / width).ToArgb() ^ 0xFFFFFF, after.GetPixel(inMark % width, inMark / width).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), after.GetPixel(inMark % width, inMark / width).ToArgb());
                     Assert.False(mark[0]);
                     Assert.Equal(before.GetPixel(0, 0), after.GetPixel(0, 0));
+
+                    // Stamped again, as a second connector does with a failed document, the page
+                    // still differs from the source under the mark.
+                    using (var twice = new Bitmap(new StampedDocument(new StampedDocument(document)).GetPage(1).OutputFileName))
+                    {
+                        var changed = Enumerable.Range(0, mark.Length).Count(i => mark[i] && before.GetPixel(i % width, i / width) != twice.GetPixel(i % width, i / width));
+                        Assert.True(mark.Count(covered => covered) / 3 < changed);
+                    }
                 }
             }
             finally

@@ -10,8 +10,8 @@ using System.Runtime.InteropServices;
 namespace GALRANIA.Common
 {
     /// <summary>
-    /// The demonstration stamp: the word "DEMO", drawn large along the page's diagonal, inverts
-    /// the pixels it covers. The stamped copy is written as a TIFF of the source's colour mode and
+    /// The demonstration stamp: the word "DEMO", drawn large along the page's diagonal in black
+    /// with a white edge. The stamped copy is written as a TIFF of the source's colour mode and
     /// resolution: bitonal as 1 bpp CCITT Group 4, grey as 8 bpp, colour as 24 bpp RGB (both
     /// Deflate). The TIFF is written here because GDI+ on Mono (libgdiplus) saves neither indexed
     /// images nor CCITT compression.
@@ -46,11 +46,17 @@ namespace GALRANIA.Common
             var pixels = ReadPixels(image);
             tiff.DisposeBitmap();
 
+            // The mark sets its pixels, black strokes with a white edge, so that it shows on light
+            // and dark areas and a page stamped twice (a failed document that a second connector
+            // stamps again) still carries it.
             var mark = Mark(width, height);
+            var edge = Mark(width, height, 0.26f);
             for (var i = 0; i < pixels.Length; i++)
             {
                 if (mark[i])
-                    pixels[i] ^= 0x00FFFFFF;
+                    pixels[i] = unchecked((int)0xFF000000);
+                else if (edge[i])
+                    pixels[i] = -1;
             }
 
             switch (mode)
@@ -100,9 +106,9 @@ namespace GALRANIA.Common
         /// <summary>
         /// The pixels covered by the mark: "DEMO" in thick strokes, centred on the page, rising
         /// along the diagonal from the lower left corner and 60% as long as the diagonal. The
-        /// letters are drawn as lines, so no font is needed.
+        /// letters are drawn as lines, so no font is needed; stroke is their width, as a share of their height.
         /// </summary>
-        internal static bool[] Mark(int width, int height)
+        internal static bool[] Mark(int width, int height, float stroke = 0.14f)
         {
             // Letters in boxes 0.7 wide and 1 high, 0.3 apart: the word is 3.7 by 1.
             const float wordWidth = 3.7f;
@@ -133,7 +139,7 @@ namespace GALRANIA.Common
                 using (var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb))
                 {
                     using (var graphics = Graphics.FromImage(bitmap))
-                    using (var pen = new Pen(Color.Black, Math.Max(1, 0.14f * scale)) { LineJoin = LineJoin.Round, StartCap = LineCap.Round, EndCap = LineCap.Round })
+                    using (var pen = new Pen(Color.Black, Math.Max(1, stroke * scale)) { LineJoin = LineJoin.Round, StartCap = LineCap.Round, EndCap = LineCap.Round })
                     {
                         graphics.Clear(Color.White);
                         graphics.SmoothingMode = SmoothingMode.None;
