@@ -40,11 +40,24 @@ namespace ExpressHost
             return connector;
         }
 
+        /// <summary>
+        /// The host's own output converters, handed to the connector: the TIFF converters that
+        /// the connector's TIFF attachment type uses for its first two formats.
+        /// </summary>
+        public static List<IExporter> Exporters()
+        {
+            return new List<IExporter>
+            {
+                new HostTiffConverter(new Guid("{DE32AE85-FF8D-42E5-A8E7-D8EF23684E27}"), "TIFF"),
+                new HostTiffConverter(new Guid("{E783CBD1-2BB3-41EA-A725-72DEDF556ABF}"), "TIFF (Technical Note 2)")
+            };
+        }
+
         public static void Setup(string settingsFile, string[] labels)
         {
             var connector = CreateConnector(settingsFile);
             var job = new HostJob(labels.Select(label => (IIndexField)new HostIndexField(label)).ToArray());
-            connector.Setup(new List<IExporter>(), job, new Dictionary<string, string>(), new HostApplication());
+            connector.Setup(Exporters(), job, new Dictionary<string, string>(), new HostApplication());
             using (var output = File.Create(settingsFile))
                 connector.SerializeSettings(output);
         }
@@ -62,7 +75,7 @@ namespace ExpressHost
             object release = null;
             try
             {
-                release = connector.StartRelease(new List<IExporter>(), fields, new Dictionary<string, string>(), new HostApplication());
+                release = connector.StartRelease(Exporters(), fields, new Dictionary<string, string>(), new HostApplication());
                 var handle = connector.StartBatch(batch);
                 foreach (var document in batch.Documents)
                 {

@@ -81,17 +81,8 @@ namespace CB_Email.Tests
         {
             var settings = TestHost.SmtpSettings(m_Smtp.Port);
             var batch = m_Host.Batch("Batch002", "To\tCustomer\tInvoice", "ann@example.com\tAnn\t1001\t" + m_Host.Page("a1") + "\t" + m_Host.Page("a2"));
+            // TIFF in its default format, which the example host's own TIFF converter writes.
             settings.FileType = new CB_Email_3._3.TIF.ExporterImageImageOnlyTif().Id;
-            using (var stream = new MemoryStream())
-            {
-                using (var writer = new GALRANIA.Common.Serializer(stream))
-                {
-                    writer.Write(0);
-                    writer.Write((int)CB_Email_3._3.TIF.ExporterImageImageOnlyTif.TiffFormat.Uncompressed);
-                    writer.Write(0);
-                }
-                settings.ExporterSettings[settings.FileType] = stream.ToArray();
-            }
             Assert.Empty(m_Host.Export(settings, batch));
             settings.FileType = new CB_Email_3._3.PDF.ExporterImageImageOnlyPdfA().Id;
             Assert.Empty(m_Host.Export(settings, batch));
