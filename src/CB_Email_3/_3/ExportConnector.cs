@@ -216,8 +216,8 @@ namespace CB_Email_3._3
                 {
                     // The whole bitmap is filled with the border colour first, and the page is
                     // drawn inset on top of it, so the colour stays visible only as a frame.
-                    gr.FillRectangle(new System.Drawing.SolidBrush(m_Settings.ThumbnailBorderColor),
-                        new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                    using (var brush = new System.Drawing.SolidBrush(m_Settings.ThumbnailBorderColor))
+                        gr.FillRectangle(brush, new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height));
                     gr.DrawImage(tiff.Bitmap,
                         new System.Drawing.Rectangle(m_Settings.ThumbnailBorder, m_Settings.ThumbnailBorder,
                             bitmap.Width - m_Settings.ThumbnailBorder*2, bitmap.Height - m_Settings.ThumbnailBorder*2),

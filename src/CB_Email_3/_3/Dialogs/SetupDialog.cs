@@ -270,10 +270,10 @@ namespace CB_Email_3._3.Dialogs
                         fileType.SerializeSettings(stream);
                         byte[] settingsBuffer = stream.ToArray();
                         Guid id = fileType.Id;
-                        if (m_Settings.ExporterSettings.ContainsKey(id))
-                            m_Settings.ExporterSettings[id] = settingsBuffer;
+                        if (settings.ExporterSettings.ContainsKey(id))
+                            settings.ExporterSettings[id] = settingsBuffer;
                         else
-                            m_Settings.ExporterSettings.Add(id, settingsBuffer);
+                            settings.ExporterSettings.Add(id, settingsBuffer);
                     }
         }
 
@@ -1298,7 +1298,8 @@ namespace CB_Email_3._3.Dialogs
         {
             try
             {
-                OfficeConnect(new Smtp(), true);
+                using (var smtp = new Smtp())
+                    OfficeConnect(smtp, true);
             }
             catch (Exception error)
             {

@@ -46,7 +46,7 @@ namespace CB_Email_3._3.Gmail
                         $"Version={1}",
                         $"UserName={userName}",
                         $"InfoFileName={infoFileName}" });
-                var process = new Process
+                using var process = new Process
                 {
                     StartInfo = { FileName = Path.Combine(Application.StartupPath, @"CB_Email_Ext.exe"), Arguments = requestFileName }
                 };

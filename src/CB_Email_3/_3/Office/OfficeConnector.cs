@@ -296,9 +296,9 @@ namespace CB_Email_3._3.Office
         {
             var directory = Path.Combine(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "DorreNia\\Express\\ExportConnectors"), "Office"), "Tokens");
             Directory.CreateDirectory(directory);
-            // Each invalid path character becomes &#xNN; so that any user name maps to a single
+            // Each invalid file name character becomes &#xNN; so that any user name maps to a single
             // file name.
-            return Path.Combine(directory, $"User_{Path.GetInvalidPathChars().Aggregate(userName, (current, ch) => current.Replace(ch.ToString(), $"&#x{(int)ch:x2};"))}.CBTokens");
+            return Path.Combine(directory, $"User_{Path.GetInvalidFileNameChars().Aggregate(userName, (current, ch) => current.Replace(ch.ToString(), $"&#x{(int)ch:x2};"))}.CBTokens");
         }
     }
 }

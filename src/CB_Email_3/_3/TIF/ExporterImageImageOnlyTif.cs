@@ -145,34 +145,46 @@ namespace CB_Email_3._3.TIF
                 // The first page becomes the carrier bitmap; later pages are appended to it as
                 // extra frames.
                 Tiff tiff1 = new Tiff(document.GetPage(1).OutputFileName);
-                tiff1.Bitmap = tiff1.Bitmap.Resize(scale);
-                System.Drawing.Imaging.ImageCodecInfo icTIFF = Utilities.GetImageCodecInfo("image/tiff");
-                System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters(2);
-                ep.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)compression);
-                // MultiFrame on the first Save opens a multi-page file that SaveAdd can extend.
-                ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                tiff1.Bitmap.Save(outputFileName, icTIFF, ep);
-                for (int pageIndex = 2; pageIndex <= document.PageCount; pageIndex++)
+                try
                 {
-                    Tiff tiff2 = new Tiff(document.GetPage(pageIndex).OutputFileName);
-                    tiff2.Bitmap = tiff2.Bitmap.Resize(scale);
-                    // Every appended page must be saved with FrameDimensionPage; the compression
-                    // parameter at index 0 is reused unchanged.
-                    ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                    try
+                    tiff1.Bitmap = tiff1.Bitmap.Resize(scale);
+                    System.Drawing.Imaging.ImageCodecInfo icTIFF = Utilities.GetImageCodecInfo("image/tiff");
+                    System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters(2);
+                    ep.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)compression);
+                    // MultiFrame on the first Save opens a multi-page file that SaveAdd can extend.
+                    ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
+                    tiff1.Bitmap.Save(outputFileName, icTIFF, ep);
+                    for (int pageIndex = 2; pageIndex <= document.PageCount; pageIndex++)
                     {
-                        tiff1.Bitmap.SaveAdd(tiff2.Bitmap, ep);
+                        Tiff tiff2 = new Tiff(document.GetPage(pageIndex).OutputFileName);
+                        try
+                        {
+                            tiff2.Bitmap = tiff2.Bitmap.Resize(scale);
+                            // Every appended page must be saved with FrameDimensionPage; the compression
+                            // parameter at index 0 is reused unchanged.
+                            ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
+                            try
+                            {
+                                tiff1.Bitmap.SaveAdd(tiff2.Bitmap, ep);
+                            }
+                            catch (NotImplementedException)
+                            {
+                                // libgdiplus (Mono) has no SaveAdd: the page is appended uncompressed.
+                                Tiff.AppendPage(outputFileName, tiff2.Bitmap);
+                            }
+                        }
+                        finally
+                        {
+                            tiff2.DisposeBitmap();
+                        }
                     }
-                    catch (NotImplementedException)
-                    {
-                        // libgdiplus (Mono) has no SaveAdd: the page is appended uncompressed.
-                        Tiff.AppendPage(outputFileName, tiff2.Bitmap);
-                    }
-                    tiff2.DisposeBitmap();
                 }
-                // The carrier bitmap is disposed only after the last SaveAdd, since it holds the
-                // open output file.
-                tiff1.DisposeBitmap();
+                finally
+                {
+                    // The carrier bitmap is disposed only after the last SaveAdd, since it holds the
+                    // open output file.
+                    tiff1.DisposeBitmap();
+                }
             }
         }
     }
