@@ -499,7 +499,7 @@ namespace CB_Email.Dialog
 
 		private void btnImage_Click(object sender, System.EventArgs e)
 		{
-			OpenFileDialog dialog = new OpenFileDialog();
+			using OpenFileDialog dialog = new OpenFileDialog();
 
 			dialog.CheckFileExists = true;
 			dialog.Filter = "All Picture files|*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff|Bitmap Files|*.bmp|GIF|*.gif|JPEG|*.jpg;*.jpeg|PNG|*.png|TIFF|*.tif;*.tiff";

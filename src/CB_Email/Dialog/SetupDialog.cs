@@ -233,8 +233,7 @@ namespace CB_Email.Dialog
       settings.Connector = Connector;
 
       // Only the two image-only PDF file types created in the constructor keep their settings
-      // here. They are written into m_Settings.ExporterSettings whichever settings object is
-      // passed in.
+      // here. They are written into the ExporterSettings of the settings object passed in.
       List<Guid> blacklist = new List<Guid>(new[] { new ExporterImageImageOnlyPdf().Id, new ExporterImageImageOnlyPdfA().Id });
       foreach (FileType fileType in m_FileType)
       {
@@ -247,10 +246,10 @@ namespace CB_Email.Dialog
             Guid id = fileType.Id;
             // Overwrites an existing entry or adds a new one, so there is one entry per file type
             // id.
-            if (m_Settings.ExporterSettings.ContainsKey(id))
-              m_Settings.ExporterSettings[id] = bytes;
+            if (settings.ExporterSettings.ContainsKey(id))
+              settings.ExporterSettings[id] = bytes;
             else
-              m_Settings.ExporterSettings.Add(id, bytes);
+              settings.ExporterSettings.Add(id, bytes);
           }
         }
       }
@@ -1202,7 +1201,8 @@ namespace CB_Email.Dialog
     {
       try
       {
-        OfficeConnect(new Smtp(), true);
+        using (Smtp smtp = new Smtp())
+          OfficeConnect(smtp, true);
       }
       catch (Exception exception)
       {

@@ -51,7 +51,7 @@ namespace CB_Email.Gmail
                     string.Format("InfoFileName={0}", infoFile)
                 });
 
-                Process process = new Process
+                using Process process = new Process
                 {
                     StartInfo =
                     {
