@@ -146,21 +146,21 @@ namespace CB_Email_3._3
         {
             // The document is wrapped before stamping, so the stamped wrapper works on the wrapped
             // document.
-            IDocument nullDocument = new NoNullFieldDocument(nullFieldDocument);
+            IDocument noNullFieldDocument = new NoNullFieldDocument(nullFieldDocument);
 
-            IDocument document = m_Activated ? nullDocument : new StampedDocument(nullDocument);
+            IDocument document = m_Activated ? noNullFieldDocument : new StampedDocument(noNullFieldDocument);
 
             try
             {
                 Export(document);
             }
-            catch (Exception ea)
+            catch (Exception exc)
             {
                 // With no fallback collector, the exception goes back to the host unchanged.
                 if (m_BatchFailed == null)
                     throw;
 
-                m_BatchFailed.AppendDocument(document, ea);
+                m_BatchFailed.AppendDocument(document, exc);
             }
         }
 
@@ -397,21 +397,21 @@ namespace CB_Email_3._3
                                 valueList.Add(indexValues[fieldInd]);
                             }
                         }
-                        string diskFile2 = EvaluateFileName.Instance.Evaluate(m_Settings.DiskFileName, m_Batch.Name,
+                        string diskFile = EvaluateFileName.Instance.Evaluate(m_Settings.DiskFileName, m_Batch.Name,
                             m_ExportStart, document.Number, document.PageCount, m_ExportStart, valueList, inputFileName);
-                        if (!string.IsNullOrEmpty(diskFile2))
+                        if (!string.IsNullOrEmpty(diskFile))
                         {
                             // A missing file is skipped only when the error rule is Continue.
                             // Otherwise it fails the document through the catch below as "Invalid
                             // disk file name".
-                            if (!File.Exists(diskFile2))
+                            if (!File.Exists(diskFile))
                             {
                                 if (m_Settings.Error != ExportSettings.ErrorMode.Continue)
                                     throw new Exception();
                             }
                             else
                             {
-                                diskFiles.Add(diskFile2);
+                                diskFiles.Add(diskFile);
                             }
                         }
                     }
@@ -507,10 +507,10 @@ namespace CB_Email_3._3
                 message.Attachments.Add(attachment);
             }
 
-            foreach (string diskFile2 in diskFiles)
+            foreach (string diskFile in diskFiles)
             {
-                Attachment attachment = new Attachment(diskFile2, Path.GetFileName(diskFile2),
-                    Mime.Type(Path.GetExtension(diskFile2)));
+                Attachment attachment = new Attachment(diskFile, Path.GetFileName(diskFile),
+                    Mime.Type(Path.GetExtension(diskFile)));
                 message.Attachments.Add(attachment);
             }
 
@@ -561,7 +561,7 @@ namespace CB_Email_3._3
                     if (string.IsNullOrEmpty(message.BodyText) && string.IsNullOrEmpty(message.BodyHtml))
                     {
                         // Activecollab doesn't support messages with only attachment. BodyParts are difference then MailMessage.
-                        MimeMessage mime_message = new MimeMessage
+                        MimeMessage mimeMessage = new MimeMessage
                         {
                             From = message.From,
                             To = message.To,
@@ -572,11 +572,11 @@ namespace CB_Email_3._3
 
                         if (m_Settings.ReadReceipt)
                         {
-                            mime_message.Headers.Add("Disposition-Notification-To", from);
+                            mimeMessage.Headers.Add("Disposition-Notification-To", from);
                         }
                         if (0 < m_Settings.SendDelay)
                         {
-                            mime_message.Headers.Add("X-MC-SendAt",
+                            mimeMessage.Headers.Add("X-MC-SendAt",
                                 DateTime.Now.AddMinutes(m_Settings.SendDelay).ToUniversalTime()
                                     .ToString("yyyy-MM-dd HH:mm:ss"));
                         }
@@ -589,21 +589,21 @@ namespace CB_Email_3._3
                             };
                             attachment.SetContentFromFile(documentFilename,
                                 fileName + Path.GetExtension(documentFilename), mediaType);
-                            mime_message.Parts.Add(attachment);
+                            mimeMessage.Parts.Add(attachment);
                         }
 
-                        foreach (string diskFile2 in diskFiles)
+                        foreach (string diskFile in diskFiles)
                         {
                             MimeEntity attachment = new MimeEntity
                             {
                                 ContentDisposition = new ContentDisposition("attachment")
                             };
-                            attachment.SetContentFromFile(diskFile2, Path.GetFileName(diskFile2),
-                                Mime.Type(Path.GetExtension(diskFile2)));
-                            mime_message.Parts.Add(attachment);
+                            attachment.SetContentFromFile(diskFile, Path.GetFileName(diskFile),
+                                Mime.Type(Path.GetExtension(diskFile)));
+                            mimeMessage.Parts.Add(attachment);
                         }
 
-                        smtp.Send(mime_message);
+                        smtp.Send(mimeMessage);
                     }
                     else
                     {
