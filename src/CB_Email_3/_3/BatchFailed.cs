@@ -12,7 +12,7 @@ namespace CB_Email_3._3
     {
         private readonly IBatch m_Batch;
         private readonly int m_ErrorFieldPosition;
-        private readonly List<IDocument> m_Document;
+        private readonly List<IDocument> m_Documents;
         private int m_TotalImages;
 
         internal BatchFailed(IBatch batch, string errorFieldName)
@@ -29,7 +29,7 @@ namespace CB_Email_3._3
                 }
             }
 
-            m_Document = new List<IDocument>();
+            m_Documents = new List<IDocument>();
             m_TotalImages = 0;
         }
 
@@ -37,7 +37,7 @@ namespace CB_Email_3._3
         {
             // Failed documents are renumbered 1..n in the order they are appended, matching
             // FirstDocumentNumber and GetDocument.
-            m_Document.Add(new DocumentFailed(m_Document.Count+1, document, m_ErrorFieldPosition, exc));
+            m_Documents.Add(new DocumentFailed(m_Documents.Count+1, document, m_ErrorFieldPosition, exc));
             m_TotalImages += document.PageCount;
         }
 
@@ -63,7 +63,7 @@ namespace CB_Email_3._3
 
         public int DocumentCount
         {
-            get { return m_Document.Count; }
+            get { return m_Documents.Count; }
         }
 
         public int FirstDocumentNumber
@@ -81,7 +81,7 @@ namespace CB_Email_3._3
         /// </summary>
         public IDocument GetDocument(int docNumber)
         {
-            return m_Document[docNumber-1];
+            return m_Documents[docNumber-1];
         }
 
         public int BitonalImagesCount

@@ -15,7 +15,7 @@ namespace CB_Email_3._3
         private readonly IDocument m_Document;
         private readonly int m_ErrorFieldPosition;
         private readonly string m_ErrorFieldValue;
-        private readonly Page[] m_Page;
+        private readonly Page[] m_Pages;
 
         internal DocumentFailed(int number, IDocument document, int errorFieldPosition, Exception exc)
         {
@@ -23,8 +23,8 @@ namespace CB_Email_3._3
             m_Document = document;
             m_ErrorFieldPosition = errorFieldPosition;
             m_ErrorFieldValue = exc.Message;
-            m_Page = new Page[document.PageCount];
-			for (var n=0; n<m_Page.Length; ++n)
+            m_Pages = new Page[document.PageCount];
+			for (var n=0; n<m_Pages.Length; ++n)
 			{
 				// Source pages are 1-based. Pages that are not IPageEx get an empty property set.
 				var page = document.GetPage(n+1);
@@ -35,7 +35,7 @@ namespace CB_Email_3._3
                     properties = (page as IPageEx).Properties;
                 }
 
-                m_Page[n] = new Page(n + 1, page.SheetNumber, page.CreationDateTime, page.OutputFileName, properties);
+                m_Pages[n] = new Page(n + 1, page.SheetNumber, page.CreationDateTime, page.OutputFileName, properties);
             }
         }
 
@@ -98,14 +98,14 @@ namespace CB_Email_3._3
         {
             get
             {
-                return m_Page.Length;
+                return m_Pages.Length;
             }
         }
 
         public IPage GetPage(int pageNumber)
         {
             // An out-of-range page number returns null instead of throwing.
-            return (pageNumber >= 1 && m_Page.Length >= pageNumber) ? m_Page[pageNumber - 1] : null;
+            return (pageNumber >= 1 && m_Pages.Length >= pageNumber) ? m_Pages[pageNumber - 1] : null;
         }
     }
 }
