@@ -25,7 +25,7 @@ namespace CB_Email_3._3.TIF
         /// Ids of other converters this one can delegate to; only the first two entries are looked
         /// up.
         /// </summary>
-        private readonly Guid[] TiffConverter = new Guid[] {
+        private readonly Guid[] TiffConverterIds = new Guid[] {
             new Guid("{DE32AE85-FF8D-42E5-A8E7-D8EF23684E27}"),
             new Guid("{E783CBD1-2BB3-41EA-A725-72DEDF556ABF}"),
             new Guid("{62124AE6-A055-4b2d-91BD-5F72112EB296}"),
@@ -109,7 +109,7 @@ namespace CB_Email_3._3.TIF
                     // no error is raised.
                     foreach (Kofax.Eclipse.Base.IDocumentOutputConverter converter in converters)
                     {
-                        if (converter.Id == TiffConverter[0])
+                        if (converter.Id == TiffConverterIds[0])
                         {
                             converter.Convert(document, outputFileName);
                             break;
@@ -119,7 +119,7 @@ namespace CB_Email_3._3.TIF
                 case TiffFormat.TechNote2:
                     foreach (var converter in converters)
                     {
-                        if (converter.Id == TiffConverter[1])
+                        if (converter.Id == TiffConverterIds[1])
                         {
                             converter.Convert(document, outputFileName);
                             break;
@@ -144,38 +144,38 @@ namespace CB_Email_3._3.TIF
             {
                 // The first page becomes the carrier bitmap; later pages are appended to it as
                 // extra frames.
-                Tiff tiff1 = new Tiff(document.GetPage(1).OutputFileName);
+                Tiff firstPage = new Tiff(document.GetPage(1).OutputFileName);
                 try
                 {
-                    tiff1.Bitmap = tiff1.Bitmap.Resize(scale);
+                    firstPage.Bitmap = firstPage.Bitmap.Resize(scale);
                     System.Drawing.Imaging.ImageCodecInfo icTIFF = Utilities.GetImageCodecInfo("image/tiff");
                     System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters(2);
                     ep.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)compression);
                     // MultiFrame on the first Save opens a multi-page file that SaveAdd can extend.
                     ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                    tiff1.Bitmap.Save(outputFileName, icTIFF, ep);
+                    firstPage.Bitmap.Save(outputFileName, icTIFF, ep);
                     for (int pageIndex = 2; pageIndex <= document.PageCount; pageIndex++)
                     {
-                        Tiff tiff2 = new Tiff(document.GetPage(pageIndex).OutputFileName);
+                        Tiff page = new Tiff(document.GetPage(pageIndex).OutputFileName);
                         try
                         {
-                            tiff2.Bitmap = tiff2.Bitmap.Resize(scale);
+                            page.Bitmap = page.Bitmap.Resize(scale);
                             // Every appended page must be saved with FrameDimensionPage; the compression
                             // parameter at index 0 is reused unchanged.
                             ep.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
                             try
                             {
-                                tiff1.Bitmap.SaveAdd(tiff2.Bitmap, ep);
+                                firstPage.Bitmap.SaveAdd(page.Bitmap, ep);
                             }
                             catch (NotImplementedException)
                             {
                                 // libgdiplus (Mono) has no SaveAdd: the page is appended uncompressed.
-                                Tiff.AppendPage(outputFileName, tiff2.Bitmap);
+                                Tiff.AppendPage(outputFileName, page.Bitmap);
                             }
                         }
                         finally
                         {
-                            tiff2.DisposeBitmap();
+                            page.DisposeBitmap();
                         }
                     }
                 }
@@ -183,7 +183,7 @@ namespace CB_Email_3._3.TIF
                 {
                     // The carrier bitmap is disposed only after the last SaveAdd, since it holds the
                     // open output file.
-                    tiff1.DisposeBitmap();
+                    firstPage.DisposeBitmap();
                 }
             }
         }
