@@ -43,7 +43,7 @@ namespace CB_Email_3._3.Gmail
                 File.WriteAllLines(requestFileName,
                 new[]{
                         $"Method={nameof(GetGmailAccessInfo)}",
-                        $"Version={1}",
+                        "Version=1",
                         $"UserName={userName}",
                         $"InfoFileName={infoFileName}" });
                 using var process = new Process

@@ -57,14 +57,14 @@ namespace CB_Email_3._3.Office
                 }
                 else
                 {
-                    JToken o;
+                    JToken reply;
                     try
                     {
                         using (Stream stream = ex.Response.GetResponseStream())
                         {
                             using (StreamReader reader = new StreamReader(stream))
                             {
-                                o = JObject.Parse(reader.ReadToEnd());
+                                reply = JObject.Parse(reader.ReadToEnd());
                             }
                         }
                     }
@@ -74,15 +74,15 @@ namespace CB_Email_3._3.Office
                         // instead of the parse error.
                         throw ex;
                     }
-                    int status = System.Convert.ToInt32(o["status"]);
+                    int status = System.Convert.ToInt32(reply["status"]);
                     // A missing or zero "status" field means the body is not the expected error
                     // shape, so the original exception is rethrown.
                     if (0 == status)
                     {
                         throw;
                     }
-                    string code = System.Convert.ToString(o["code"]);
-                    string message = System.Convert.ToString(o["message"]);
+                    string code = System.Convert.ToString(reply["code"]);
+                    string message = System.Convert.ToString(reply["message"]);
                     throw new Exception("Office 365 error: (" + status + ") " + code + ": " + message);
                 }
             }
