@@ -117,9 +117,7 @@ namespace CB_Email_3._3.Dialogs
             #endregion
 
             #region fill tab to
-            var evaluations = new List<string>();
-            evaluations.AddRange(m_IndexFieldNames);
-            lstTo.Properties.Items.AddRange(evaluations);
+            lstTo.Properties.Items.AddRange(m_IndexFieldNames);
             #endregion
 
             #region fill invalid error field list
@@ -526,8 +524,8 @@ namespace CB_Email_3._3.Dialogs
             {
                 // A value not in the list leaves the current selection unchanged. It does not
                 // clear it.
-                foreach (var o in lstInvalidErrorField.Properties.Items)
-                    if ((string)o == value)
+                foreach (var item in lstInvalidErrorField.Properties.Items)
+                    if ((string)item == value)
                     {
                         lstInvalidErrorField.SelectedItem = value;
                         break;
@@ -550,9 +548,9 @@ namespace CB_Email_3._3.Dialogs
                 m_Connector = value;
                 // There is no break, so the last matching item wins. If nothing matches, the
                 // previous selection stays.
-                foreach (var o in lstConnector.Properties.Items)
-                    if (((ConnectorInfo)o).Guid.Equals(m_Connector.Guid))
-                        lstConnector.SelectedItem = o;
+                foreach (var item in lstConnector.Properties.Items)
+                    if (((ConnectorInfo)item).Guid.Equals(m_Connector.Guid))
+                        lstConnector.SelectedItem = item;
             }
         }
 
@@ -726,7 +724,7 @@ namespace CB_Email_3._3.Dialogs
                 {
                     // The value is read only so that Normalize runs and can throw on an invalid
                     // template.
-                    string temp = Subject;
+                    _ = Subject;
                 }
                 catch (Exception)
                 {
@@ -737,7 +735,7 @@ namespace CB_Email_3._3.Dialogs
 
                 try
                 {
-                    string temp = FileName;
+                    _ = FileName;
                 }
                 catch (Exception)
                 {
@@ -1006,7 +1004,7 @@ namespace CB_Email_3._3.Dialogs
                 txtHtmlMessage.Document.Write(string.Empty);
             // Only the disk image is replaced with its file name for the preview. "[Document
             // Thumbnail]" is shown as written.
-            txtHtmlMessage.DocumentText = (txtMessageHtml.Text.Replace("[Image From Disk]", ImageFileName));
+            txtHtmlMessage.DocumentText = txtMessageHtml.Text.Replace("[Image From Disk]", ImageFileName);
         }
 
         bool m_TextMenuUpdated;
