@@ -109,7 +109,7 @@ namespace GALRANIA.Common.PdfLib
 
             if (m_PageObjectNumbers.Length <= m_PageCount)
             {
-                return (false);
+                return false;
             }
 
             // TIFF size in inches times 7200 gives hundredths of a point. The +0.5 rounds. For
@@ -178,7 +178,7 @@ namespace GALRANIA.Common.PdfLib
             WriteReference("Contents", pageContentOffset);
             WriteObjectFooter();
 
-            return (true);
+            return true;
         }
 
         private void ClosePdf()
@@ -289,7 +289,7 @@ namespace GALRANIA.Common.PdfLib
                 WriteValue("Filter", "FlateDecode");
                 // The ICC profile resource is embedded as is with FlateDecode, so it is expected
                 // to be already compressed.
-                WriteObjectFooter(sRgb, (m_DestOutputProfileObjectNumber));
+                WriteObjectFooter(sRgb, m_DestOutputProfileObjectNumber);
             }
 
             // Section: Xref
