@@ -37,7 +37,7 @@ namespace CB_Email.Dialog
     private readonly IDictionary<string, string> m_ReleaseData;
     private readonly IApplication m_LicenseData;
     private SortedList<string, string> m_Cc;
-    private readonly List<FileType> m_FileType;
+    private readonly List<FileType> m_FileTypes;
     private readonly DateTime m_SetupStart;
     private Connector m_Connector;
     
@@ -48,7 +48,7 @@ namespace CB_Email.Dialog
     internal int ThumbnailBorder;
     internal Color ThumbnailBorderColor;
     internal string ImageFileName;
-    private bool m_DiskFileName;
+    private bool m_EditingDiskFileName;
     private bool m_TextMenuUpdated;
     private bool m_HtmlMenuUpdated;
     
@@ -64,9 +64,7 @@ namespace CB_Email.Dialog
       InitializeComponent();
 
       // Align the labels for "TLS/SSL Versions" and "Authentication" with the SSL label
-      int left;
-      lblAuthentication.Left = left = lblSsl.Left;
-      lblTlsVersions.Left = left;
+      lblAuthentication.Left = lblTlsVersions.Left = lblSsl.Left;
 
       chkLog.Checked = log;
 
@@ -95,13 +93,13 @@ namespace CB_Email.Dialog
       m_ReleaseData = releaseData;
       m_LicenseData = licenseData;
       m_SetupStart = DateTime.Now;
-      m_FileType = new List<FileType>();
+      m_FileTypes = new List<FileType>();
       foreach (IExporter exporter in exporters)
       {
         // Only exporters that are both converters and IExporterEx are offered as attachment file
         // types.
         if (exporter is IDocumentOutputConverter && exporter is IExporterEx)
-          m_FileType.Add(new FileType(exporter as IExporterEx, job, releaseData));
+          m_FileTypes.Add(new FileType(exporter as IExporterEx, job, releaseData));
       }
       foreach (FileType extra in
         new[]
@@ -114,13 +112,11 @@ namespace CB_Email.Dialog
           using (MemoryStream stream = new MemoryStream(m_Settings.ExporterSettings.ContainsKey(extra.Id) ? m_Settings.ExporterSettings[extra.Id] : new byte[0]))
             extra.DeserializeSettings(stream);
         }
-        m_FileType.Add(extra);
+        m_FileTypes.Add(extra);
       }
-      lstFileType.Properties.Items.AddRange(m_FileType);
+      lstFileType.Properties.Items.AddRange(m_FileTypes);
 
-      List<string> items = new List<string>();
-      items.AddRange(m_IndexFieldNames);
-      lstTo.Properties.Items.AddRange(items);
+      lstTo.Properties.Items.AddRange(m_IndexFieldNames);
 
       lstInvalidErrorField.Properties.Items.Add(String.Empty);
       lstInvalidErrorField.Properties.Items.AddRange(m_IndexFieldNames);
@@ -234,10 +230,10 @@ namespace CB_Email.Dialog
 
       // Only the two image-only PDF file types created in the constructor keep their settings
       // here. They are written into the ExporterSettings of the settings object passed in.
-      List<Guid> blacklist = new List<Guid>(new[] { new ExporterImageImageOnlyPdf().Id, new ExporterImageImageOnlyPdfA().Id });
-      foreach (FileType fileType in m_FileType)
+      List<Guid> imageOnly = new List<Guid>(new[] { new ExporterImageImageOnlyPdf().Id, new ExporterImageImageOnlyPdfA().Id });
+      foreach (FileType fileType in m_FileTypes)
       {
-        if (blacklist.Contains(fileType.Id) && fileType.IsCustomizable)
+        if (imageOnly.Contains(fileType.Id) && fileType.IsCustomizable)
         {
           using (MemoryStream stream = new MemoryStream())
           {
@@ -393,7 +389,7 @@ namespace CB_Email.Dialog
         // Clear the selection first so an id that matches no file type leaves nothing selected
         // instead of the previous choice.
         lstFileType.SelectedIndex = -1;
-        foreach (FileType fileType in m_FileType)
+        foreach (FileType fileType in m_FileTypes)
         {
           if (value == fileType.Id)
           {
@@ -517,13 +513,13 @@ namespace CB_Email.Dialog
 
     private void btnSubject_Click(object sender, EventArgs e)
     {
-      Point pointScreen = btnSubject.Location;
-      pointScreen.Offset(0, btnSubject.Height);
-      pointScreen.Offset(tab.Location);
-      pointScreen.Offset(tabSend.Location);
-      pointScreen.Offset(grpEmail.Location);
+      Point location = btnSubject.Location;
+      location.Offset(0, btnSubject.Height);
+      location.Offset(tab.Location);
+      location.Offset(tabSend.Location);
+      location.Offset(grpEmail.Location);
 
-      popupMenuSubject.ShowPopup(PointToScreen(pointScreen));
+      popupMenuSubject.ShowPopup(PointToScreen(location));
     }
 
     private void popupMenuSubject_ItemClick(object sender, ItemClickEventArgs e)
@@ -552,21 +548,21 @@ namespace CB_Email.Dialog
 
     private void btnFileName_Click(object sender, EventArgs e)
     {
-      Point pointScreen = btnFileName.Location;
-      pointScreen.Offset(0, btnFileName.Height);
-      pointScreen.Offset(tab.Location);
-      pointScreen.Offset(tabAttachment.Location);
-      pointScreen.Offset(panelImageFileName.Location);
+      Point location = btnFileName.Location;
+      location.Offset(0, btnFileName.Height);
+      location.Offset(tab.Location);
+      location.Offset(tabAttachment.Location);
+      location.Offset(panelImageFileName.Location);
 
       // Both file name editors share one popup. This flag tells the item click handler which text
       // box to update.
-      m_DiskFileName = false;
-      popupMenuFileName.ShowPopup(PointToScreen(pointScreen));
+      m_EditingDiskFileName = false;
+      popupMenuFileName.ShowPopup(PointToScreen(location));
     }
 
     private void popupMenuFileName_ItemClick(object sender, ItemClickEventArgs e)
     {
-      GALRANIA.Common.EvaluateText.UpdateText(m_DiskFileName ? txtDiskFileName : txtFileName, e.Item);
+      GALRANIA.Common.EvaluateText.UpdateText(m_EditingDiskFileName ? txtDiskFileName : txtFileName, e.Item);
     }
 
     private void btnFileType_Click(object sender, EventArgs e)
@@ -607,7 +603,7 @@ namespace CB_Email.Dialog
         {
           // Reading the property runs Normalize, which throws on an invalid subject. The value
           // itself is not used.
-          string test = Subject;
+          _ = Subject;
         }
         catch (Exception)
         {
@@ -618,7 +614,7 @@ namespace CB_Email.Dialog
         try
         {
           // Same check for the file name template as for the subject.
-          string test = FileName;
+          _ = FileName;
         }
         catch (Exception)
         {
@@ -818,13 +814,13 @@ namespace CB_Email.Dialog
 
     private void btnFrom_Click(object sender, EventArgs e)
     {
-      Point pointScreen = btnFrom.Location;
-      pointScreen.Offset(0, btnFrom.Height);
-      pointScreen.Offset(tab.Location);
-      pointScreen.Offset(tabSend.Location);
-      pointScreen.Offset(grpEmail.Location);
+      Point location = btnFrom.Location;
+      location.Offset(0, btnFrom.Height);
+      location.Offset(tab.Location);
+      location.Offset(tabSend.Location);
+      location.Offset(grpEmail.Location);
 
-      popupMenuFrom.ShowPopup(PointToScreen(pointScreen));
+      popupMenuFrom.ShowPopup(PointToScreen(location));
     }
 
     private void popupMenuFrom_ItemClick(object sender, ItemClickEventArgs e)
@@ -853,13 +849,13 @@ namespace CB_Email.Dialog
 
     private void btnDisplayName_Click(object sender, EventArgs e)
     {
-      Point pointScreen = btnDisplayName.Location;
-      pointScreen.Offset(0, btnDisplayName.Height);
-      pointScreen.Offset(tab.Location);
-      pointScreen.Offset(tabSend.Location);
-      pointScreen.Offset(grpEmail.Location);
+      Point location = btnDisplayName.Location;
+      location.Offset(0, btnDisplayName.Height);
+      location.Offset(tab.Location);
+      location.Offset(tabSend.Location);
+      location.Offset(grpEmail.Location);
 
-      popupMenuFromName.ShowPopup(PointToScreen(pointScreen));
+      popupMenuFromName.ShowPopup(PointToScreen(location));
     }
 
     private void popupMenuFromName_ItemClick(object sender, ItemClickEventArgs e)
@@ -1032,14 +1028,14 @@ namespace CB_Email.Dialog
     {
       // The position starts from btnFileName's location. The designer places both buttons at the
       // same spot within their panels.
-      Point pointScreen = btnFileName.Location;
-      pointScreen.Offset(0, btnDiskFileName.Height);
-      pointScreen.Offset(tab.Location);
-      pointScreen.Offset(tabAttachment.Location);
-      pointScreen.Offset(panelFileFromDisk.Location);
+      Point location = btnFileName.Location;
+      location.Offset(0, btnDiskFileName.Height);
+      location.Offset(tab.Location);
+      location.Offset(tabAttachment.Location);
+      location.Offset(panelFileFromDisk.Location);
 
-      m_DiskFileName = true;
-      popupMenuFileName.ShowPopup(PointToScreen(pointScreen));
+      m_EditingDiskFileName = true;
+      popupMenuFileName.ShowPopup(PointToScreen(location));
     }
 
     private void txtDiskFileName_EditValueChanged(object sender, EventArgs e)
@@ -1086,15 +1082,15 @@ namespace CB_Email.Dialog
 
     private void btnSettings_Click(object sender, EventArgs e)
     {
-      Point posMouse = btnSettings.Location;
-      posMouse.Offset(0, btnSettings.Height);
-      popupMenuSettings.ShowPopup(PointToScreen(posMouse));
+      Point location = btnSettings.Location;
+      location.Offset(0, btnSettings.Height);
+      popupMenuSettings.ShowPopup(PointToScreen(location));
     }
 
     private void popupMenuSettings_BeforePopup(object sender, System.ComponentModel.CancelEventArgs e)
     {
       // Paste is enabled only when the clipboard holds EmailSettings that can be read.
-      mnuPaste.Enabled = (Utilities.FromClipboard(new EmailSettings()) != null);
+      mnuPaste.Enabled = Utilities.FromClipboard(new EmailSettings()) != null;
     }
 
     private void mnuCopy_ItemClick(object sender, ItemClickEventArgs e)
@@ -1139,7 +1135,7 @@ namespace CB_Email.Dialog
     private void lstSsl_SelectedIndexChanged(object sender, EventArgs e)
     {
       // TLS version selection applies only when SSL is not "No" (index 0).
-      lblTlsVersions.Enabled = lstTlsVersions.Enabled = (0 != lstSsl.SelectedIndex);
+      lblTlsVersions.Enabled = lstTlsVersions.Enabled = 0 != lstSsl.SelectedIndex;
     }
 
     private void btnGmailConnect_MouseDown(object sender, MouseEventArgs e)
@@ -1239,10 +1235,10 @@ namespace CB_Email.Dialog
             string name = m_OfficeConnection.User.Name;
             // Office 365 signs in with OAuth 2.0. The initial response is built from the account
             // name and access token.
-            string authorization = OfficeConnector.PrepareInitialResponse(name, accessToken);
+            string initialResponse = OfficeConnector.PrepareInitialResponse(name, accessToken);
             // login
             smtp.Connect("outlook.office365.com", SslMode.Explicit);
-            smtp.Login(authorization, SmtpAuthentication.OAuth20);
+            smtp.Login(initialResponse, SmtpAuthentication.OAuth20);
             // The Office user name is set only after login succeeds.
             txtOfficeUserName.Text = name;
           }
@@ -1264,7 +1260,7 @@ namespace CB_Email.Dialog
       // Sender fields apply only to SMTP. Gmail and Office 365 use the signed-in address.
       foreach (var control in new Control [] { lblFrom, txtFrom, btnFrom, txtSampleFrom })
       {
-        control.Visible = (0 == ServerType);
+        control.Visible = 0 == ServerType;
       }
     }
   }

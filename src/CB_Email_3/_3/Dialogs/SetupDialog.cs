@@ -38,7 +38,7 @@ namespace CB_Email_3._3.Dialogs
         private readonly List<string> m_IndexFieldValues;
         private readonly IDictionary<string, string> m_ReleaseData;
         private readonly IApplication m_LicenseData;
-        private readonly List<FileType> m_FileType;
+        private readonly List<FileType> m_FileTypes;
         /// <summary>
         /// Fixed at construction so that previews show a stable start time, while the other time
         /// argument is taken fresh on each evaluation.
@@ -94,13 +94,13 @@ namespace CB_Email_3._3.Dialogs
 
             #region fill file types
 
-            m_FileType = new List<FileType>();
+            m_FileTypes = new List<FileType>();
             foreach (IExporter exporter in exporters)
             {
                 // Only exporters that implement both interfaces can be offered as an attachment
                 // type.
                 if (!(exporter is IDocumentOutputConverter) || !(exporter is IExporterEx)) continue;
-                m_FileType.Add(new FileType(exporter as IExporterEx, job, releaseData));
+                m_FileTypes.Add(new FileType(exporter as IExporterEx, job, releaseData));
             }
             foreach (var exporter in new FileType[] { new FileType(new PDF.ExporterImageImageOnlyPdf(), job, releaseData), new FileType(new PDF.ExporterImageImageOnlyPdfA(), job, releaseData), new FileType(new TIF.ExporterImageImageOnlyTif(), job, releaseData) })
             {
@@ -110,9 +110,9 @@ namespace CB_Email_3._3.Dialogs
                 if (exporter.IsCustomizable)
                     using (MemoryStream stream = new MemoryStream(m_Settings.ExporterSettings.ContainsKey(exporter.Id) ? m_Settings.ExporterSettings[exporter.Id] : new byte[] { }))
                         exporter.DeserializeSettings(stream);
-                m_FileType.Add(exporter);
+                m_FileTypes.Add(exporter);
             }
-            lstFileType.Properties.Items.AddRange(m_FileType);
+            lstFileType.Properties.Items.AddRange(m_FileTypes);
 
             #endregion
 
@@ -261,7 +261,7 @@ namespace CB_Email_3._3.Dialogs
             // Only these three converters have their options written back here. The list must
             // match the one in the constructor.
             var imageOnly = new[] { new PDF.ExporterImageImageOnlyPdf().Id, new PDF.ExporterImageImageOnlyPdfA().Id, new TIF.ExporterImageImageOnlyTif().Id };
-            foreach (var fileType in m_FileType)
+            foreach (var fileType in m_FileTypes)
                 if (imageOnly.Contains(fileType.Id) && fileType.IsCustomizable)
                     using (MemoryStream stream = new MemoryStream())
                     {
@@ -477,7 +477,7 @@ namespace CB_Email_3._3.Dialogs
                 // The selection is cleared first, so an unknown Guid leaves nothing selected. It
                 // does not keep the old type.
                 lstFileType.SelectedIndex = -1;
-                foreach (FileType fileType in m_FileType)
+                foreach (FileType fileType in m_FileTypes)
                     if (value == fileType.Id)
                     {
                         lstFileType.SelectedItem = fileType;
@@ -673,13 +673,13 @@ namespace CB_Email_3._3.Dialogs
             location.Offset(panelImageFileName.Location);
             // The file name popup menu is shared with the disk file name. This flag tells
             // popupMenuFileName_ItemClick which box to edit, so it must be set before ShowPopup.
-            m_DiskFileName = false;
+            m_EditingDiskFileName = false;
             popupMenuFileName.ShowPopup(PointToScreen(location));
         }
 
         private void popupMenuFileName_ItemClick(object sender, ItemClickEventArgs e)
         {
-            EvaluateText.UpdateText(m_DiskFileName ? txtDiskFileName : txtFileName, e.Item);
+            EvaluateText.UpdateText(m_EditingDiskFileName ? txtDiskFileName : txtFileName, e.Item);
         }
 
         private void btnFileType_Click(object sender, EventArgs e)
@@ -1128,7 +1128,7 @@ namespace CB_Email_3._3.Dialogs
             panelFileFromDisk.Enabled = chkFileFromDisk.Checked;
         }
 
-        bool m_DiskFileName;
+        bool m_EditingDiskFileName;
 
         private void btnDiskFileName_Click(object sender, EventArgs e)
         {
@@ -1137,7 +1137,7 @@ namespace CB_Email_3._3.Dialogs
             location.Offset(tab.Location);
             location.Offset(tabAttachment.Location);
             location.Offset(panelFileFromDisk.Location);
-            m_DiskFileName = true;
+            m_EditingDiskFileName = true;
             popupMenuFileName.ShowPopup(PointToScreen(location));
         }
 
