@@ -149,9 +149,8 @@ namespace DevExpress.XtraBars
             foreach (var link in ItemLinks)
             {
                 if (link.BeginGroup && m_Strip.Items.Count > 0) m_Strip.Items.Add(new ToolStripSeparator());
-                var current = link;
                 var item = new ToolStripMenuItem(link.Item.Caption) { Enabled = link.Item.Enabled };
-                item.Click += (s, e) => OnItemClick(current);
+                item.Click += (s, e) => OnItemClick(link);
                 m_Strip.Items.Add(item);
             }
             if (Manager?.Form != null) m_Strip.Font = Manager.Form.Font;

@@ -117,7 +117,7 @@ namespace DevExpress.XtraEditors
     /// item is still kept (Text and EditValue return it) though nothing is selected.</summary>
     public class ComboBoxEdit : ComboBox
     {
-        string m_Free;
+        string m_UnlistedText;
         object m_LastValue;
 
         public ComboBoxEdit()
@@ -135,7 +135,7 @@ namespace DevExpress.XtraEditors
             {
                 if (Properties == null) return base.Text;
                 if (SelectedIndex >= 0) return GetItemText(SelectedItem);
-                return PickOnly ? m_Free ?? string.Empty : base.Text;
+                return PickOnly ? m_UnlistedText ?? string.Empty : base.Text;
             }
             set
             {
@@ -146,13 +146,13 @@ namespace DevExpress.XtraEditors
                     if (GetItemText(Items[i]) == value) index = i;
                 if (index >= 0)
                 {
-                    m_Free = null;
+                    m_UnlistedText = null;
                     SelectedIndex = index;
                 }
                 else
                 {
                     SelectedIndex = -1;
-                    if (PickOnly) m_Free = value.Length == 0 ? null : value;
+                    if (PickOnly) m_UnlistedText = value.Length == 0 ? null : value;
                     else base.Text = value;
                 }
                 CheckEditValue();
@@ -165,7 +165,7 @@ namespace DevExpress.XtraEditors
             set
             {
                 int index = value == null ? -1 : Items.IndexOf(value);
-                if (index >= 0) { m_Free = null; SelectedIndex = index; CheckEditValue(); }
+                if (index >= 0) { m_UnlistedText = null; SelectedIndex = index; CheckEditValue(); }
                 else Text = value?.ToString();
             }
         }
@@ -182,7 +182,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
-            if (SelectedIndex >= 0) m_Free = null;
+            if (SelectedIndex >= 0) m_UnlistedText = null;
             base.OnSelectedIndexChanged(e);
             if (Properties != null) CheckEditValue();
         }
@@ -248,9 +248,8 @@ namespace DevExpress.XtraEditors
             m_DropDown.Items.Clear();
             foreach (var listItem in Properties.Items)
             {
-                var current = listItem;
-                var item = new ToolStripMenuItem(current.ToString()) { CheckOnClick = true, Checked = current.CheckState == CheckState.Checked };
-                item.CheckedChanged += (s, e) => current.CheckState = item.Checked ? CheckState.Checked : CheckState.Unchecked;
+                var item = new ToolStripMenuItem(listItem.ToString()) { CheckOnClick = true, Checked = listItem.CheckState == CheckState.Checked };
+                item.CheckedChanged += (s, e) => listItem.CheckState = item.Checked ? CheckState.Checked : CheckState.Unchecked;
                 m_DropDown.Items.Add(item);
             }
             m_DropDown.MinimumSize = new Size(Width, 0);
