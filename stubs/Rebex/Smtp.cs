@@ -91,8 +91,8 @@ namespace Rebex.Net
 
         private SmtpClient m_Client;
         private int m_Timeout = 120000;
-        private SmtpExtensions? m_Enabled;
-        private SmtpCapabilities m_Removed;
+        private SmtpExtensions? m_EnabledExtensions;
+        private SmtpCapabilities m_RemovedCapabilities;
 
         public SmtpSettings Settings { get; } = new SmtpSettings();
 
@@ -135,8 +135,8 @@ namespace Rebex.Net
             if (Settings.SslAllowedVersions != TlsVersion.None)
                 client.SslProtocols = ToSslProtocols(Settings.SslAllowedVersions);
             AcceptLoopbackCertificate(client, host);
-            m_Enabled = null;
-            m_Removed = SmtpCapabilities.None;
+            m_EnabledExtensions = null;
+            m_RemovedCapabilities = SmtpCapabilities.None;
             client.Connect(host, port, ToSocketOptions(mode));
         }
 
@@ -158,13 +158,13 @@ namespace Rebex.Net
         }
 
         /// <summary>What the server announced (including what has been switched off since).</summary>
-        public SmtpExtensions SupportedExtensions => m_Client == null ? SmtpExtensions.None : ToExtensions(m_Client.Capabilities | m_Removed);
+        public SmtpExtensions SupportedExtensions => m_Client == null ? SmtpExtensions.None : ToExtensions(m_Client.Capabilities | m_RemovedCapabilities);
 
         /// <summary>Extensions left out here are not used for sending (e.g. without Chunking, DATA instead of BDAT).</summary>
         public SmtpExtensions EnabledExtensions
         {
-            get => m_Enabled ?? SupportedExtensions;
-            set => m_Enabled = value;
+            get => m_EnabledExtensions ?? SupportedExtensions;
+            set => m_EnabledExtensions = value;
         }
 
         public void Send(Mail.MailMessage message) => Send(message.ToMimeKit());
@@ -174,15 +174,15 @@ namespace Rebex.Net
         private void Send(MimeKit.MimeMessage message)
         {
             var client = Client;
-            if (m_Enabled.HasValue)
+            if (m_EnabledExtensions.HasValue)
             {
                 // MailKit lets capabilities be switched off (not on) once the server announced them.
                 var off = SmtpCapabilities.None;
                 foreach (var (ours, mailKit) in Map)
-                    if ((m_Enabled.Value & ours) == 0) off |= mailKit;
-                if ((m_Enabled.Value & SmtpExtensions.Chunking) == 0)
+                    if ((m_EnabledExtensions.Value & ours) == 0) off |= mailKit;
+                if ((m_EnabledExtensions.Value & SmtpExtensions.Chunking) == 0)
                     off |= SmtpCapabilities.BinaryMime; // BINARYMIME is only sent by BDAT
-                m_Removed |= client.Capabilities & off;
+                m_RemovedCapabilities |= client.Capabilities & off;
                 client.Capabilities &= ~off;
             }
             client.Send(message);
