@@ -20,7 +20,7 @@ namespace CB_Email.Tests
     /// <summary>
     /// The page image converters. Test pages are TIFF files written here (libgdiplus writes no
     /// bitonal or grey TIFF): 400 x 300 pixels at 200 dpi, i.e. 144 x 108 points, the top left
-    /// quarter black, the top right quarter the page's own shade (white, mid grey or red), the
+    /// quarter setBitIsBlack, the top right quarter the page's own shade (white, mid grey or red), the
     /// bottom half white. Rendered at 36 dpi a page is 72 x 54 pixels.
     /// </summary>
     public class ConverterTests : IDisposable
@@ -95,20 +95,20 @@ namespace CB_Email.Tests
                     for (var page = 1; page <= document.PageCount; page++)
                     {
                         var pixels = Render(pdf, page);
-                        var second = pixels.Skip((9 * 72 + 54) * 3).Take(3).ToArray();
-                        Assert.True(pixels.Skip((9 * 72 + 12) * 3).Take(3).All(value => 64 > value), "black quarter, page " + page);
+                        var topRight = pixels.Skip((9 * 72 + 54) * 3).Take(3).ToArray();
+                        Assert.True(pixels.Skip((9 * 72 + 12) * 3).Take(3).All(value => 64 > value), "setBitIsBlack quarter, page " + page);
                         Assert.True(pixels.Skip((40 * 72 + 36) * 3).Take(3).All(value => 192 < value), "white half, page " + page);
                         if (bitonal == document)
                         {
-                            Assert.True(second.All(value => 192 < value), "white quarter, page " + page);
+                            Assert.True(topRight.All(value => 192 < value), "white quarter, page " + page);
                         }
                         else if (greyDocument == document)
                         {
-                            Assert.True(second.All(value => 100 < value && 156 > value), "grey quarter, page " + page);
+                            Assert.True(topRight.All(value => 100 < value && 156 > value), "grey quarter, page " + page);
                         }
                         else
                         {
-                            Assert.True(150 < second[0] && 60 > second[1] && 60 > second[2], "red quarter, page " + page);
+                            Assert.True(150 < topRight[0] && 60 > topRight[1] && 60 > topRight[2], "red quarter, page " + page);
                         }
                     }
                 }
@@ -199,30 +199,30 @@ namespace CB_Email.Tests
                 {
                     Assert.Equal(2, bitmap.GetFrameCount(FrameDimension.Page));
                     // 0 keeps the size.
-                    var size = 0 == scale ? 1 : 2;
+                    var divisor = 0 == scale ? 1 : 2;
                     for (var frame = 0; frame < 2; frame++)
                     {
                         bitmap.SelectActiveFrame(FrameDimension.Page, frame);
-                        Assert.Equal(new Size(Width / size, Height / size), bitmap.Size);
-                        Assert.True(64 > bitmap.GetPixel(50 / size, 50 / size).R);
-                        var second = bitmap.GetPixel(300 / size, 50 / size);
-                        Assert.True(0 == frame ? 192 < second.G : 150 < second.R && 60 > second.G);
-                        Assert.True(192 < bitmap.GetPixel(200 / size, 250 / size).B);
+                        Assert.Equal(new Size(Width / divisor, Height / divisor), bitmap.Size);
+                        Assert.True(64 > bitmap.GetPixel(50 / divisor, 50 / divisor).R);
+                        var topRight = bitmap.GetPixel(300 / divisor, 50 / divisor);
+                        Assert.True(0 == frame ? 192 < topRight.G : 150 < topRight.R && 60 > topRight.G);
+                        Assert.True(192 < bitmap.GetPixel(200 / divisor, 250 / divisor).B);
                     }
                 }
             }
         }
 
         /// <summary>
-        /// A bitonal page; inverted, the image is swapped black for white.
+        /// A bitonal page; inverted, the image is swapped setBitIsBlack for white.
         /// </summary>
         private string Bitonal(string name, int photometric, int compression, bool inverted)
         {
-            var black = 0 == photometric;
+            var setBitIsBlack = 0 == photometric;
             var strip = new byte[(Width + 7) / 8 * Height];
             for (var i = 0; i < Width * Height; i++)
             {
-                if ((0 == Zone(i)) == black != inverted)
+                if ((0 == Zone(i)) == setBitIsBlack != inverted)
                 {
                     strip[i / Width * ((Width + 7) / 8) + i % Width / 8] |= (byte)(0x80 >> i % Width % 8);
                 }
@@ -240,7 +240,7 @@ namespace CB_Email.Tests
         }
 
         /// <summary>
-        /// 0 for the black quarter, 1 for the top right quarter, 2 for the white half.
+        /// 0 for the setBitIsBlack quarter, 1 for the top right quarter, 2 for the white half.
         /// </summary>
         private static int Zone(int pixel)
         {
@@ -262,15 +262,15 @@ namespace CB_Email.Tests
             writer.Write(new byte[] { 0x49, 0x49, 42, 0, 0, 0, 0, 0 });
             writer.Write(strip);
             writer.Write(new byte[file.Length % 2]);
-            var resolution = (uint)file.Length;
+            var resolutionOffset = (uint)file.Length;
             writer.Write(new uint[] { 200, 1, (uint)(bits << 16 | bits), (uint)bits }.SelectMany(BitConverter.GetBytes).ToArray());
             var ifd = (uint)file.Length;
             // Tag, type (3 short, 4 long, 5 rational), count, value or offset.
             var entries = new uint[,]
             {
-                { 256, 4, 1, (uint)width }, { 257, 4, 1, (uint)height }, { 258, 3, (uint)samples, 1 == samples ? (uint)bits : resolution + 8 },
+                { 256, 4, 1, (uint)width }, { 257, 4, 1, (uint)height }, { 258, 3, (uint)samples, 1 == samples ? (uint)bits : resolutionOffset + 8 },
                 { 259, 3, 1, (uint)compression }, { 262, 3, 1, (uint)photometric }, { 273, 4, 1, 8 }, { 277, 3, 1, (uint)samples },
-                { 278, 4, 1, (uint)height }, { 279, 4, 1, (uint)strip.Length }, { 282, 5, 1, resolution }, { 283, 5, 1, resolution }, { 296, 3, 1, 2 }
+                { 278, 4, 1, (uint)height }, { 279, 4, 1, (uint)strip.Length }, { 282, 5, 1, resolutionOffset }, { 283, 5, 1, resolutionOffset }, { 296, 3, 1, 2 }
             };
             writer.Write((ushort)entries.GetLength(0));
             for (var i = 0; i < entries.GetLength(0); i++)

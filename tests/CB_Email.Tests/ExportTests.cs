@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CB_Email_3._3;
+using GALRANIA.Common;
 using MimeKit;
 using Xunit;
 
@@ -43,7 +44,7 @@ namespace CB_Email.Tests
             settings.AttachDiskFile = true;
             settings.DiskFileName = "<IndexValue4>";
             var batch = m_Host.Batch("Batch001", "To\tCustomer\tInvoice\tDisk",
-                "ann@example.com,Ann Smith;bob@example.com\tAnn\t1001\t" + disk1 + "|" + disk2 + "\t" + m_Host.Page("a1") + "\t" + m_Host.Page("a2"),
+                "ann@example.com,Ann Smith;bob@example.com\tAnn\t1001\t" + disk1 + Utilities.MultiValueSeparator + disk2 + "\t" + m_Host.Page("a1") + "\t" + m_Host.Page("a2"),
                 "carl@example.com\tCarl\t1002\t" + disk1 + "\t" + m_Host.Page("b1") + "\t" + m_Host.Page("b2") + "\t" + m_Host.Page("b3"),
                 "dora@example.com\tDora\t1003\t" + disk2 + "\t" + m_Host.Page("c1"));
 
@@ -52,8 +53,8 @@ namespace CB_Email.Tests
             Assert.Equal(3, m_Smtp.Messages.Count);
             var first = m_Smtp.Messages[0].Message;
             Assert.Equal(new[] { "ann@example.com", "bob@example.com", "archive@example.com" }, m_Smtp.Messages[0].Recipients);
-            Assert.Equal("Ann Smith", ((MailboxAddress)first.To[0]).Name);
-            Assert.Equal("Archive", ((MailboxAddress)first.Cc[0]).Name);
+            Assert.Equal("Ann Smith", first.To[0].Name);
+            Assert.Equal("Archive", first.Cc[0].Name);
             Assert.Equal("scanner@example.com", ((MailboxAddress)first.From[0]).Address);
             Assert.Equal("Scanner Batch001", first.From[0].Name);
             Assert.Equal("Invoice 1001", first.Subject);
@@ -94,7 +95,7 @@ namespace CB_Email.Tests
             tif.Content.DecodeTo(stored);
             using (var image = System.Drawing.Image.FromStream(stored))
                 Assert.Equal(2, image.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page));
-            var pdfA = (MimePart)m_Smtp.Messages[1].Message.Attachments.Single();
+            var pdfA = m_Smtp.Messages[1].Message.Attachments.Single();
             Assert.Equal("application/pdf", pdfA.ContentType.MimeType);
         }
 

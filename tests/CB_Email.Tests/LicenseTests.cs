@@ -52,7 +52,7 @@ namespace CB_Email.Tests
             ExportConnectorSettings.Activated += onActivated;
             try
             {
-                using (var dialog = new ActivationDialog(new Application("SN-1")) { ActivationCode = "ABCD-1234" })
+                using (var dialog = new ActivationDialog(new TestApplication("SN-1")) { ActivationCode = "ABCD-1234" })
                 using (var timer = new Timer { Interval = 100 })
                 {
                     dialog.Show();
@@ -187,9 +187,9 @@ namespace CB_Email.Tests
             ConverterTests.WriteTiff(fileName, width, height, samples, samples == 3 ? 8 : bitsPerPixel, samples == 3 ? 2 : 1, 1, data);
         }
 
-        private class Application : IApplication
+        private class TestApplication : IApplication
         {
-            internal Application(string serialNumber)
+            internal TestApplication(string serialNumber)
             {
                 SerialNumber = serialNumber;
             }

@@ -52,7 +52,7 @@ namespace CB_Email.Tests
             return path;
         }
 
-        internal string Settings(ExportSettings settings)
+        internal string WriteSettingsFile(ExportSettings settings)
         {
             var path = Path.Combine(Folder, "email.settings");
             using (var output = File.Create(path))
@@ -91,7 +91,7 @@ namespace CB_Email.Tests
 
         internal List<string> Export(ExportSettings settings, string batch)
         {
-            return ExpressHost.Program.Export(Settings(settings), batch, TextWriter.Null);
+            return ExpressHost.Program.Export(WriteSettingsFile(settings), batch, TextWriter.Null);
         }
 
         /// <summary>
