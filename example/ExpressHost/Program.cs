@@ -72,11 +72,11 @@ namespace ExpressHost
             var fields = Enumerable.Range(0, batch.IndexFieldCount).Select(batch.GetIndexField).ToArray();
             var failed = new List<string>();
             var result = ReleaseResult.Failed;
-            object release = null;
+            object releaseHandle = null;
             try
             {
-                release = connector.StartRelease(Exporters(), fields, new Dictionary<string, string>(), new HostApplication());
-                var handle = connector.StartBatch(batch);
+                releaseHandle = connector.StartRelease(Exporters(), fields, new Dictionary<string, string>(), new HostApplication());
+                var batchHandle = connector.StartBatch(batch);
                 foreach (var document in batch.Documents)
                 {
                     try
@@ -90,7 +90,7 @@ namespace ExpressHost
                         log.WriteLine(failed.Last());
                     }
                 }
-                connector.EndBatch(batch, handle, 0 == failed.Count ? ReleaseResult.Successful : ReleaseResult.Failed);
+                connector.EndBatch(batch, batchHandle, 0 == failed.Count ? ReleaseResult.Successful : ReleaseResult.Failed);
                 result = ReleaseResult.Successful;
             }
             catch (Exception error)
@@ -100,8 +100,8 @@ namespace ExpressHost
             }
             finally
             {
-                if (null != release)
-                    connector.EndRelease(release, result);
+                if (null != releaseHandle)
+                    connector.EndRelease(releaseHandle, result);
             }
             return failed;
         }
