@@ -25,7 +25,7 @@ namespace GALRANIA.Common.PdfLib
 
         private readonly Compliance m_Compliance;
 
-        private readonly int[] m_ObjectOffset = new int[0];
+        private readonly int[] m_ObjectOffsets = new int[0];
         private int m_ObjectCount;
         private int m_CatalogObjectNumber;
 
@@ -47,7 +47,7 @@ namespace GALRANIA.Common.PdfLib
             m_Compliance = compliance;
             // Each page uses three objects (content, image, page) and 50 slots cover the catalog,
             // pages, info and PDF/A objects. NewObject throws once this array is full.
-            m_ObjectOffset = new int[pageCount * 3 + 50]; // for Catalog, Pages, Info, Fonts and others
+            m_ObjectOffsets = new int[pageCount * 3 + 50]; // for Catalog, Pages, Info, Fonts and others
             m_PageObjectNumbers = new int[pageCount];
             // The Pages object number is reserved first as object 1, so every page can reference
             // its parent before the Pages dictionary itself is written at close.
@@ -114,22 +114,22 @@ namespace GALRANIA.Common.PdfLib
 
             // TIFF size in inches times 7200 gives hundredths of a point. The +0.5 rounds. For
             // example, 8.5 in gives 61200, written as "612.00".
-            var uPointLarge = (uint)(tiff.SizeIn.Width * 7200f + 0.5);
-            var vPointLarge = (uint)(tiff.SizeIn.Height * 7200f + 0.5);
-            var wPointLarge = string.Format("{0}.{1:D2}", uPointLarge / 100, uPointLarge % 100);
-            var hPointLarge = string.Format("{0}.{1:D2}", vPointLarge / 100, vPointLarge % 100);
+            var widthHundredths = (uint)(tiff.SizeIn.Width * 7200f + 0.5);
+            var heightHundredths = (uint)(tiff.SizeIn.Height * 7200f + 0.5);
+            var widthPoints = string.Format("{0}.{1:D2}", widthHundredths / 100, widthHundredths % 100);
+            var heightPoints = string.Format("{0}.{1:D2}", heightHundredths / 100, heightHundredths % 100);
             var pageImageName = string.Format("Pg{0}", m_PageCount);
 
             // Section: Page Content Stream
-            var pageContentOffset = WriteObjectHeader("", 0);
+            var pageContentObjectNumber = WriteObjectHeader("", 0);
             // The page content scales the unit image square to the full page size, then paints the
             // image XObject.
-            var pageContent = string.Format("q\r{0} 0 0 {1} 0 0 cm\r/{2} Do\rQ", wPointLarge, hPointLarge, pageImageName);
+            var pageContent = string.Format("q\r{0} 0 0 {1} 0 0 cm\r/{2} Do\rQ", widthPoints, heightPoints, pageImageName);
             WriteValue("Length", pageContent.Length);
-            WriteObjectFooter(pageContent, pageContentOffset);
+            WriteObjectFooter(pageContent, pageContentObjectNumber);
 
             // Section: Page Image
-            var pageImageOffset = WriteObjectHeader("XObject", 0);
+            var pageImageObjectNumber = WriteObjectHeader("XObject", 0);
             WriteValue("Subtype", "Image");
             WriteValue("Width", tiff.SizePx.Width);
             WriteValue("Height", tiff.SizePx.Height);
@@ -161,7 +161,7 @@ namespace GALRANIA.Common.PdfLib
 
             var pageImage = tiff.StripDataForPdf;
             WriteValue("Length", pageImage.Length);
-            WriteObjectFooter(pageImage, pageImageOffset);
+            WriteObjectFooter(pageImage, pageImageObjectNumber);
 
             // Section: PDF Page
             WriteObjectHeader("Page", 0);
@@ -171,11 +171,11 @@ namespace GALRANIA.Common.PdfLib
             WriteReference("Parent", m_PagesObjectNumber);
             WriteDicoHeader("Resources");
             WriteDicoHeader("XObject");
-            WriteReference(pageImageName, pageImageOffset);
+            WriteReference(pageImageName, pageImageObjectNumber);
             WriteDicoFooter();
             WriteDicoFooter();
-            WriteRectangle("MediaBox", wPointLarge, hPointLarge);
-            WriteReference("Contents", pageContentOffset);
+            WriteRectangle("MediaBox", widthPoints, heightPoints);
+            WriteReference("Contents", pageContentObjectNumber);
             WriteObjectFooter();
 
             return true;
@@ -212,20 +212,18 @@ namespace GALRANIA.Common.PdfLib
             WriteObjectFooter();
 
             // Section: Pages
-            string line;
             // m_Patching is never assigned here, so it stays false and the Pages object is always
             // written.
             if (false == m_Patching)
             {
                 // Overwrites the offset that was recorded when object 1 was reserved in the
                 // constructor, so the xref points at the real Pages object.
-                m_ObjectOffset[m_PagesObjectNumber-1] = (int)m_Output.Position;
+                m_ObjectOffsets[m_PagesObjectNumber-1] = (int)m_Output.Position;
                 WriteObjectHeader("Pages", m_PagesObjectNumber);
                 WriteLine("/Kids [");
                 for (var i = 0; i < m_PageCount; ++i)
                 {
-                    line = string.Format("{0} 0 R", m_PageObjectNumbers[i]);
-                    WriteLine(line);
+                    WriteLine(string.Format("{0} 0 R", m_PageObjectNumbers[i]));
                 }
                 WriteLine("]");
                 WriteValue("Count", m_PageCount);
@@ -239,29 +237,29 @@ namespace GALRANIA.Common.PdfLib
             // Section: Pdf/A: Metadata
             if (m_MetadataObjectNumber != 0)
             {
-                m_ObjectOffset[m_MetadataObjectNumber-1] = (int)m_Output.Position;
+                m_ObjectOffsets[m_MetadataObjectNumber-1] = (int)m_Output.Position;
                 WriteObjectHeader("Metadata", m_MetadataObjectNumber);
                 WriteValue("Subtype", "XML");
-                var dateTimeOffset = dateTimeNow.ToString("yyyy-MM-ddTHH:mm:ss");
+                var metadataDate = dateTimeNow.ToString("yyyy-MM-ddTHH:mm:ss");
                 // Builds the ISO 8601 zone suffix. Negative offsets take the absolute value of the
                 // hours and minutes, so -5:30 becomes "-05:30" and a zero offset becomes "Z".
                 if (0 > timeZoneOffset.TotalMinutes)
                 {
-                    dateTimeOffset += string.Format("-{0:D2}:{1:D2}", Math.Abs((int)timeZoneOffset.TotalHours), Math.Abs(timeZoneOffset.Minutes));
+                    metadataDate += string.Format("-{0:D2}:{1:D2}", Math.Abs((int)timeZoneOffset.TotalHours), Math.Abs(timeZoneOffset.Minutes));
                 }
                 else if (0 < timeZoneOffset.TotalMinutes)
                 {
-                    dateTimeOffset += string.Format("+{0:D2}:{1:D2}", (int)timeZoneOffset.TotalHours, timeZoneOffset.Minutes);
+                    metadataDate += string.Format("+{0:D2}:{1:D2}", (int)timeZoneOffset.TotalHours, timeZoneOffset.Minutes);
                 }
                 else
                 {
-                    dateTimeOffset += "Z";
+                    metadataDate += "Z";
                 }
                 // The first metadata part is encoded with the system default code page and the
                 // formatted second part as UTF-8, and the two are concatenated into one stream.
                 var metadata1 = Encoding.GetEncoding(0).GetBytes(Resource.Metadata1);
                 // The PDF/A part (first argument) and conformance level reported in the XMP.
-                var metadata = string.Format(Resource.Metadata2, PdfWriter.Compliance.PdfA2b == m_Compliance ? "2" : "1", "", "", "", dateTimeOffset, Guid.NewGuid(), PdfWriter.Compliance.PdfA1a == m_Compliance ? 'A' : 'B', "DorreNia");
+                var metadata = string.Format(Resource.Metadata2, PdfWriter.Compliance.PdfA2b == m_Compliance ? "2" : "1", "", "", "", metadataDate, Guid.NewGuid(), PdfWriter.Compliance.PdfA1a == m_Compliance ? 'A' : 'B', "DorreNia");
                 var metadata2 = Encoding.UTF8.GetBytes(metadata);
                 var streamData = new byte[metadata1.Length + metadata2.Length];
                 metadata1.CopyTo(streamData, 0);
@@ -273,7 +271,7 @@ namespace GALRANIA.Common.PdfLib
             // Section: Pdf/A: StructTreeRoot
             if (m_StructTreeRootObjectNumber != 0)
             {
-                m_ObjectOffset[m_StructTreeRootObjectNumber - 1] = (int)m_Output.Position;
+                m_ObjectOffsets[m_StructTreeRootObjectNumber - 1] = (int)m_Output.Position;
                 WriteObjectHeader("StructTreeRoot", m_StructTreeRootObjectNumber);
                 WriteObjectFooter();
             }
@@ -281,7 +279,7 @@ namespace GALRANIA.Common.PdfLib
             // Section: Pdf/A: DestOutputProfile
             if (m_DestOutputProfileObjectNumber != 0)
             {
-                m_ObjectOffset[m_DestOutputProfileObjectNumber - 1] = (int)m_Output.Position;
+                m_ObjectOffsets[m_DestOutputProfileObjectNumber - 1] = (int)m_Output.Position;
                 var sRgb = Resource.sRGB;
                 WriteObjectHeader("", m_DestOutputProfileObjectNumber);
                 WriteValue("N", 3);
@@ -297,15 +295,13 @@ namespace GALRANIA.Common.PdfLib
             WriteLine("xref");
             // Object 0 is the mandatory free-list head, so the xref covers m_ObjectCount + 1
             // entries.
-            line = string.Format("0 {0}", m_ObjectCount + 1);
-            WriteLine(line);
+            WriteLine(string.Format("0 {0}", m_ObjectCount + 1));
             // Each xref entry must be exactly 20 bytes, which is why the trailing space is kept on
             // these lines.
             WriteLine("0000000000 65535 f "); // necessary entry
             for (var i = 0; i < m_ObjectCount; ++i)
             {
-                line = string.Format("{0:D10} 00000 n ", m_ObjectOffset[i]);
-                WriteLine(line);
+                WriteLine(string.Format("{0:D10} 00000 n ", m_ObjectOffsets[i]));
             }
 
             // Section: Trailer
@@ -353,8 +349,7 @@ namespace GALRANIA.Common.PdfLib
 
         private void WriteLine(int value)
         {
-            var line = string.Format("{0}", value);
-            WriteLine(line);
+            WriteLine(string.Format("{0}", value));
         }
 
         private int WriteObjectHeader(string objectName, int objectNumber)
@@ -364,8 +359,7 @@ namespace GALRANIA.Common.PdfLib
                 objectNumber = NewObject();
             }
 
-            var line = string.Format("{0} 0 obj\r<<\r", objectNumber);
-            Write(line);
+            Write(string.Format("{0} 0 obj\r<<\r", objectNumber));
             if (!string.IsNullOrEmpty(objectName))
             {
                 WriteValue("Type", objectName);
@@ -398,8 +392,7 @@ namespace GALRANIA.Common.PdfLib
 
         private void WriteDicoHeader(string dicoName)
         {
-            var line = string.Format("/{0}\r<<\r", dicoName);
-            Write(line);
+            Write(string.Format("/{0}\r<<\r", dicoName));
         }
 
         private void WriteDicoFooter()
@@ -410,15 +403,13 @@ namespace GALRANIA.Common.PdfLib
         private int WriteReference(string objectName)
         {
             var referenceNumber = NewObject();
-            var line = string.Format("/{0} {1} 0 R\r", objectName, referenceNumber);
-            Write(line);
+            Write(string.Format("/{0} {1} 0 R\r", objectName, referenceNumber));
             return referenceNumber;
         }
 
         private void WriteReference(string objectName, int referenceNumber)
         {
-            var line = string.Format("/{0} {1} 0 R\r", objectName, referenceNumber);
-            Write(line);
+            Write(string.Format("/{0} {1} 0 R\r", objectName, referenceNumber));
         }
 
         private void WriteValue(string key, string value)
@@ -428,34 +419,30 @@ namespace GALRANIA.Common.PdfLib
 
         private void WriteValue(string key, string value, bool slash)
         {
-            var line = string.Format("/{0} {1}{2}\r", key, slash ? "/" : "", value);
-            Write(line);
+            Write(string.Format("/{0} {1}{2}\r", key, slash ? "/" : "", value));
         }
 
         private void WriteValue(string key, int value)
         {
-            var line = string.Format("/{0} {1}\r", key, value);
-            Write(line);
+            Write(string.Format("/{0} {1}\r", key, value));
         }
 
         private void WriteValue(string key, byte[] value)
         {
-            var line = string.Format("/{0} ", key);
-            Write(line);
+            Write(string.Format("/{0} ", key));
             WriteLine(value);
         }
 
         private void WriteRectangle(string key, string width, string height)
         {
-            var line = string.Format("/{0} [0 0 {1} {2}]\r", key, width, height);
-            Write(line);
+            Write(string.Format("/{0} [0 0 {1} {2}]\r", key, width, height));
         }
 
         private int NewObject()
         {
             // Offsets are stored as int, so output beyond 2 GB would overflow. Object numbers are
             // 1-based and equal the count after the increment.
-            m_ObjectOffset[m_ObjectCount++] = (int)m_Output.Position;
+            m_ObjectOffsets[m_ObjectCount++] = (int)m_Output.Position;
             return m_ObjectCount;
         }
 
