@@ -185,8 +185,8 @@ namespace GALRANIA.Common
                 for (var i = 0; i < samplesPerPixel && 1 < samplesPerPixel; i++)
                     writer.Write((ushort)bitsPerSample);
                 var resolutionOffset = (uint)stream.Position;
-                var resolution = 0 < xResolution && 0 < yResolution;
-                if (resolution)
+                var hasResolution = 0 < xResolution && 0 < yResolution;
+                if (hasResolution)
                 {
                     WriteRational(writer, xResolution);
                     WriteRational(writer, yResolution);
@@ -206,7 +206,7 @@ namespace GALRANIA.Common
                     new uint[] { TagRowsPerStrip, 4, 1, (uint)height },
                     new uint[] { TagStripByteCounts, 4, 1, (uint)strip.Length }
                 };
-                if (resolution)
+                if (hasResolution)
                 {
                     entries.Add(new uint[] { TagXResolution, 5, 1, resolutionOffset });
                     entries.Add(new uint[] { TagYResolution, 5, 1, resolutionOffset + 8 });

@@ -69,11 +69,11 @@ namespace GALRANIA.Common
                         // 4-byte halves.
                         var size = new[] { 1, 1, 1, 2, 4, 8, 1, 1, 2, 4, 8, 4, 8 }[Math.Min(Read(entry + 2, 2), 13u) % 13];
                         var count = Read(entry + 4, 4);
-                        var at = size * count <= 4 ? entry + 8 : Read(entry + 8, 4);
+                        var valueOffset = size * count <= 4 ? entry + 8 : Read(entry + 8, 4);
                         var values = new uint[Math.Min(count, (uint)m_Data.Length) * (8 == size ? 2 : 1)];
                         for (var k = 0u; k < values.Length; k++)
                         {
-                            values[k] = Read(at + k * (uint)Math.Min(size, 4), Math.Min(size, 4));
+                            values[k] = Read(valueOffset + k * (uint)Math.Min(size, 4), Math.Min(size, 4));
                         }
                         m_Tags[(int)Read(entry, 2)] = values;
                     }
@@ -224,7 +224,7 @@ namespace GALRANIA.Common
             };
             // Offsets are kept even.
             put(0, (int)start % 2);
-            var strip = start + (uint)page.Length;
+            var stripOffset = start + (uint)page.Length;
             int width = bitmap.Width, height = bitmap.Height;
             var data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
             try
@@ -249,7 +249,7 @@ namespace GALRANIA.Common
             }
             put(0, (int)page.Length % 2);
             // The resolutions in hundredths of dots per inch, then the three bits per sample.
-            var resolution = start + (uint)page.Length;
+            var resolutionOffset = start + (uint)page.Length;
             put((uint)(bitmap.HorizontalResolution * 100 + 0.5), 4);
             put(100, 4);
             put((uint)(bitmap.VerticalResolution * 100 + 0.5), 4);
@@ -261,10 +261,10 @@ namespace GALRANIA.Common
             // Tag, type (3 short, 4 long, 5 rational), count and value or offset, in tag order.
             var entries = new uint[,]
             {
-                { ImageWidth, 4, 1, (uint)width }, { ImageLength, 4, 1, (uint)height }, { BitsPerSample, 3, 3, resolution + 16 },
-                { Compression, 3, 1, 1 }, { Photometric, 3, 1, 2 }, { StripOffsets, 4, 1, strip }, { SamplesPerPixel, 3, 1, 3 },
+                { ImageWidth, 4, 1, (uint)width }, { ImageLength, 4, 1, (uint)height }, { BitsPerSample, 3, 3, resolutionOffset + 16 },
+                { Compression, 3, 1, 1 }, { Photometric, 3, 1, 2 }, { StripOffsets, 4, 1, stripOffset }, { SamplesPerPixel, 3, 1, 3 },
                 { 278, 4, 1, (uint)height }, { StripByteCounts, 4, 1, (uint)(width * height * 3) },
-                { XResolution, 5, 1, resolution }, { YResolution, 5, 1, resolution + 8 }, { ResolutionUnit, 3, 1, 2 }
+                { XResolution, 5, 1, resolutionOffset }, { YResolution, 5, 1, resolutionOffset + 8 }, { ResolutionUnit, 3, 1, 2 }
             };
             put((uint)entries.GetLength(0), 2);
             for (var i = 0; i < entries.GetLength(0); i++)
