@@ -40,7 +40,7 @@ namespace GALRANIA.Common
             { CurrentTime, "Current time" },
         };
 
-        private static readonly Regex m_IndexValue = new Regex(@"^IndexValue([1-9][0-9]{0,8})$");
+        private static readonly Regex m_IndexValuePattern = new Regex(@"^IndexValue([1-9][0-9]{0,8})$");
 
         /// <summary>
         /// Evaluates a normalized template; throws when it is not one.
@@ -156,7 +156,7 @@ namespace GALRANIA.Common
         /// </summary>
         internal static int IndexValuePosition(string name)
         {
-            var match = m_IndexValue.Match(name);
+            var match = m_IndexValuePattern.Match(name);
             return match.Success ? int.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) - 1 : -1;
         }
 
