@@ -1079,7 +1079,7 @@ namespace CB_Email_3._3 {
 
         // The dictionary is written through the collection overload. Version 15 and later read it
         // back with ReadDicoGuidByteArray.
-        writer.Write((ICollection<KeyValuePair<Guid, byte[]>>)ExporterSettings);
+        writer.Write(ExporterSettings);
         }
 
         internal void Setup(string stringId, IList<IExporter> exporters, IJob job, IDictionary<String, String> releaseData,

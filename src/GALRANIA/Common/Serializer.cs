@@ -65,7 +65,7 @@ namespace GALRANIA.Common
 
         public void WriteConnectorSettings(IDictionary<Guid, byte[]> settings)
         {
-            Write((ICollection<KeyValuePair<Guid, byte[]>>)settings);
+            Write(settings);
         }
 
         public void Write(ICollection<KeyValuePair<Guid, byte[]>> values)
