@@ -35,7 +35,7 @@ namespace CB_Email_3._3.TIF
             }
             set
             {
-                cboFormat.SelectedIndex = Enum.IsDefined(typeof(ExporterImageImageOnlyTif.TiffFormat), value) ? (int)value : 0;
+                cboFormat.SelectedIndex = Enum.IsDefined(typeof(ExporterImageImageOnlyTif.TiffFormat), value) ? (int)value : (int)ExporterImageImageOnlyTif.TiffFormat.Kofax;
             }
         }
 
